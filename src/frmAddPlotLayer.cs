@@ -222,15 +222,15 @@ namespace Spatial
 			switch( cntrlName )
 			{
 				case "radioLandscape":
-					return SpatialEngine.PlotTypes.PlotTypesEnum.Landscape;
+					return SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypeLandscape;
 				case "radioPopulationStaticLocations":
-					return SpatialEngine.PlotTypes.PlotTypesEnum.PopStaticLocations;
+					return SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticLocations;
 				case "radioPopulationHistoryLocations":
-					return SpatialEngine.PlotTypes.PlotTypesEnum.PopHistoryLocations;
+					return SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryLocations;
 				case "radioPopulationStaticDensity":
-					return SpatialEngine.PlotTypes.PlotTypesEnum.PopStaticDensity;
+					return SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticDensity;
 				case "radioPopulationHistoryPieGraph":
-					return SpatialEngine.PlotTypes.PlotTypesEnum.PieGraph;
+					return SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryPieGraph;
 				default:
 					return SpatialEngine.PlotTypes.PlotTypesEnum.ERROR;
 			}

@@ -617,24 +617,24 @@ namespace Spatial
 
 		private void btnAdd_Click(object sender, System.EventArgs e)
 		{
-			frmAddAnimationLayer form = new frmAddAnimationLayer(m_ProjectRef);
+			frmAddPlotLayer form = new frmAddPlotLayer(m_ProjectRef);
 
 			if(form.ShowDialog() == DialogResult.OK)
 			{
 				bool boolRet = false;
 				SpatialEngine.PlotLayer layer = null;
 
-				if(form.GetLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypeLandscape)
+				if(form.GetPlotLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypeLandscape)
 				{
 					layer = new SpatialEngine.PlotLayerLandscape(m_ProjectRef, 0, 0);
 					boolRet = EditLayer(layer);
 				}
-				else if(form.GetLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticLocations)
+				else if(form.GetPlotLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticLocations)
 				{
 					layer = new SpatialEngine.PlotLayerPopulationStaticLocations("New Population Static Locations Layer", 0, -1, m_ProjectRef, Color.Black, 2);
 					boolRet = EditLayer(layer);
 				}
-				else if(form.GetLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticDensity)
+				else if(form.GetPlotLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticDensity)
 				{
 					layer = new SpatialEngine.PlotLayerPopulationStaticDensity("New Population Static Density Layer", 0, -1, m_ProjectRef, Color.FromKnownColor(KnownColor.Window), Color.Red, false, 10, 10, false);
 					boolRet = EditLayer(layer);

@@ -49,7 +49,7 @@ namespace Spatial
 			// ---------------------- Landscapes Combo ---------------------------
 			for (int i = 0; i < m_Project.NumLandscapes(); i++)
 			{
-				if (m_Project.GetLandscape(i).GetLandscapeType() == SpatialEngine.LandscapeTypes.LandscapeTypesEnum.DATA)
+				if (m_Project.GetLandscape(i).GetLandscapeType() == SpatialEngine.LandscapeTypes.LandscapeTypesEnum.Data)
 					cboLandscape.Items.Add(m_Project.GetLandscape(i).Name());
 			}
 

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using BioLib.DataTypes;
+using static BioLib.DataTypes;
 
 namespace Spatial
 {
@@ -784,7 +784,7 @@ namespace Spatial
                 int addlVarIndex = e.Col-3;
                 switch (m_Population.GetAdditionalVarType(addlVarIndex))
                 {
-                    case DataTypesEnum.BOOL:
+                    case DataTypesEnum.BOOLEAN:
                         // An empty cell is accepted. Otherwise only text starting with T/t or F/f,
                         // or exactly "0" or "1", passes.
                         if (fgIndividuals.Editor.Text.Length > 0 &&
@@ -810,7 +810,7 @@ namespace Spatial
                             }
                         }
                         break;
-                    case DataTypesEnum.DOUBLE:
+                    case DataTypesEnum.DECIMAL:
                         if (fgIndividuals.Editor.Text.Length > 0)
                         {
                             try
@@ -823,7 +823,7 @@ namespace Spatial
                             }
                         }
                         break;
-                    case DataTypesEnum.STRING:
+                    case DataTypesEnum.TEXT:
                         // Commas are rejected here, the same rule as for names.
                         if (fgIndividuals.Editor.Text.IndexOf(",") >= 0)
                         {

@@ -1,0 +1,38 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace Spatial.Tests
+{
+	/// <summary>Files the tests work on, written into a new folder under the system's temp folder.</summary>
+	static class TestUtil
+	{
+		public static string NewTempDir()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "spatialtests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		/// <summary>Writes an ASCII grid; row 0 of values is the first (north) row of the file.</summary>
+		public static string WriteAsciiGrid(string dir, string name, float[,] values, float noData = -9999)
+		{
+			StringBuilder sb = new StringBuilder();
+			int rows = values.GetLength(0), cols = values.GetLength(1);
+			sb.Append("ncols ").Append(cols).Append('\n');
+			sb.Append("nrows ").Append(rows).Append('\n');
+			sb.Append("xllcorner 0\nyllcorner 0\ncellsize 1\n");
+			sb.Append("NODATA_value ").Append(noData.ToString(CultureInfo.InvariantCulture)).Append('\n');
+			for (int r = 0; r < rows; r++)
+			{
+				for (int c = 0; c < cols; c++)
+					sb.Append(c > 0 ? " " : "").Append(values[r, c].ToString(CultureInfo.InvariantCulture));
+				sb.Append('\n');
+			}
+			string path = Path.Combine(dir, name);
+			File.WriteAllText(path, sb.ToString());
+			return path;
+		}
+	}
+}
