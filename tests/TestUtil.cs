@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
 
 namespace Spatial.Tests
@@ -33,6 +34,37 @@ namespace Spatial.Tests
 			string path = Path.Combine(dir, name);
 			File.WriteAllText(path, sb.ToString());
 			return path;
+		}
+
+		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+		/// <summary>A field of a form (its controls are private fields), looked up in its class and its bases.</summary>
+		public static T Field<T>(object o, string name)
+		{
+			for (Type t = o.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+				if (f != null)
+					return (T)f.GetValue(o);
+			}
+			throw new MissingFieldException(o.GetType().Name, name);
+		}
+
+		/// <summary>Calls a method of the object, private ones and those of its bases included.</summary>
+		public static object Call(object o, string name, params object[] args)
+		{
+			for (Type t = o.GetType(); t != null; t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(Any | BindingFlags.DeclaredOnly))
+					if (m.Name == name && m.GetParameters().Length == args.Length)
+						try { return m.Invoke(o, args); }
+						catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+			throw new MissingMethodException(o.GetType().Name, name);
+		}
+
+		/// <summary>Runs an event handler such as btnOK_Click with an empty EventArgs.</summary>
+		public static void Click(object form, string handler)
+		{
+			Call(form, handler, form, EventArgs.Empty);
 		}
 	}
 }
