@@ -207,16 +207,17 @@ namespace C1.Win.C1FlexGrid
 		}
 
 		/// <summary>
-		/// Current row, -1 for none. Setting it ends any edit, moves the cursor (in ListBox mode it
-		/// also selects only that row) and raises RowColChange when it changed.
+		/// Current row, -1 for none. Setting it ends any edit (it is ignored if ValidateEdit refuses),
+		/// moves the cursor (in ListBox mode it also selects only that row) and raises RowColChange
+		/// when it changed.
 		/// </summary>
 		public int Row
 		{
 			get { return m_Row; }
 			set
 			{
-				FinishEditing();
-				MoveCursor(value, m_Col, Keys.None, false);
+				if (FinishEditing())
+					MoveCursor(value, m_Col, Keys.None, false);
 			}
 		}
 
@@ -1042,6 +1043,8 @@ namespace C1.Win.C1FlexGrid
 				}
 				g.ResetClip();
 			}
+			if (m_VScroll.Visible && m_HScroll.Visible)
+				g.FillRectangle(SystemBrushes.Control, m_DataWidth, m_DataHeight, ClientSize.Width - m_DataWidth, ClientSize.Height - m_DataHeight);
 		}
 
 		private void DrawCell(Graphics g, int row, int col, Rectangle rect, bool isFixed, StringFormat format)

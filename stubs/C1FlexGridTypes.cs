@@ -32,22 +32,16 @@ namespace C1.Win.C1FlexGrid
 
 		public int Row { get; private set; }
 		public int Col { get; private set; }
-		/// <summary>Set in BeforeEdit to refuse the edit.</summary>
+		/// <summary>Set in BeforeEdit to refuse the edit (or ValidateEdit to reject the text).</summary>
 		public bool Cancel { get; set; }
 	}
 
-	public class ValidateEditEventArgs : EventArgs
+	/// <summary>Cancel rejects the editor's text; the editor then stays open.</summary>
+	public class ValidateEditEventArgs : RowColEventArgs
 	{
-		public ValidateEditEventArgs(int row, int col)
+		public ValidateEditEventArgs(int row, int col) : base(row, col)
 		{
-			Row = row;
-			Col = col;
 		}
-
-		public int Row { get; private set; }
-		public int Col { get; private set; }
-		/// <summary>Set to reject the text; the editor then stays open.</summary>
-		public bool Cancel { get; set; }
 	}
 
 	public class DragRowColEventArgs : EventArgs
