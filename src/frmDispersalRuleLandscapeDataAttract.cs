@@ -58,10 +58,11 @@ namespace Spatial
 			if (cboLandscape.Items.Count == 0)
 				return;
 
-			// The rule stores an index into this combo, which lists only DATA landscapes, so it
-			// must match that filtered order; setting it fires SelectedIndexChanged, which
-			// refreshes the range label and radio buttons before the rest of the constructor runs.
-			cboLandscape.SelectedIndex = rule.GetLandscapeIndex();
+			// The rule stores the project-wide landscape index, but this combo lists only DATA
+			// landscapes, so the item is found by the stored landscape's name; setting it fires
+			// SelectedIndexChanged, which refreshes the range label and radio buttons before the
+			// rest of the constructor runs.
+			cboLandscape.SelectedIndex = cboLandscape.Items.IndexOf(m_Project.GetLandscape(rule.GetLandscapeIndex()).Name());
 			
 			
 			txtName.Text = m_Rule.GetName();
