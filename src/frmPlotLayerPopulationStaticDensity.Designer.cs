@@ -42,6 +42,8 @@ namespace Spatial
             groupBox4 = new System.Windows.Forms.GroupBox();
             vsColor = new C1.Win.C1FlexGrid.C1FlexGrid();
             vsColor.ValidateEdit += new C1.Win.C1FlexGrid.ValidateEditEventHandler(vsColor_ValidateEdit);
+            vsColor.BeforeEdit += new C1.Win.C1FlexGrid.RowColEventHandler(vsColor_BeforeEdit);
+            vsColor.CellButtonClick += new C1.Win.C1FlexGrid.RowColEventHandler(vsColor_CellButtonClick);
             btnColorDel = new System.Windows.Forms.Button();
             btnColorDel.Click += new EventHandler(btnColorDel_Click);
             btnColorAdd = new System.Windows.Forms.Button();
