@@ -768,6 +768,7 @@ namespace Spatial
 			this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.frmMain_Closing);
 			this.Activated += new System.EventHandler(this.frmMain_Activated);
+			this.Shown += new System.EventHandler(this.frmMain_Activated);
 			this.pnlLeft.ResumeLayout(false);
 			this.tabMain.ResumeLayout(false);
 			this.tbpData.ResumeLayout(false);
@@ -917,12 +918,19 @@ namespace Spatial
 		}
 
 		/// <summary>
-		/// Sizes each grid to its item count and appends one null form slot per item. This keeps
-		/// the forms lists aligned with the grid rows for the later Show and Del handlers.
+		/// Closes the previous project's windows and empties the forms lists, then sizes each grid
+		/// to its item count and appends one null form slot per item. This keeps the forms lists
+		/// aligned with the grid rows for the later Show and Del handlers.
 		/// m_HasProject is set last, and the Add and Save handlers test it.
 		/// </summary>
 		private void LoadProject()
 		{
+			foreach(Form child in this.MdiChildren)
+				child.Close();
+			m_LandscapeForms.Clear();
+			m_PopulationForms.Clear();
+			m_PlotForms.Clear();
+			m_AnimationForms.Clear();
 			this.Text = "Spatial Analysis - " + m_Project.GetName();
 
 			grpLandscapes.Text = "Landscapes (" + m_Project.NumLandscapes().ToString() + ")";
@@ -1125,6 +1133,9 @@ namespace Spatial
 				if(MessageBox.Show(this, "Are you sure you want do delete the specified landscape?", "Delete", MessageBoxButtons.YesNo)==DialogResult.Yes)
 				{
 					int index = fgLandscapes.Row;
+					// The deleted landscape's own window closes first, while its index still names its row.
+					if(GetLandscapeForm(index)!=null)
+						GetLandscapeForm(index).Close();
 					m_Project.DeleteLandscape(index);
 					fgLandscapes.Rows.Remove(index);
 					grpLandscapes.Text = "Landscapes (" + m_Project.NumLandscapes().ToString() + ")";
@@ -1148,6 +1159,8 @@ namespace Spatial
 				if(MessageBox.Show(this, "Are you sure you want do delete the specified population?", "Delete", MessageBoxButtons.YesNo)==DialogResult.Yes)
 				{
 					int index = fgPops.Row;
+					if(GetPopulationForm(index)!=null)
+						GetPopulationForm(index).Close();
 					m_Project.DeletePopulation(index);
 					fgPops.Rows.Remove(index);
 					grpPopulations.Text = "Populations (" + m_Project.NumPopulations().ToString() + ")";
@@ -1193,6 +1206,8 @@ namespace Spatial
 				if(MessageBox.Show(this, "Are you sure you want do delete the specified plot?", "Delete", MessageBoxButtons.YesNo)==DialogResult.Yes)
 				{
 					int index = fgPlots.Row;
+					if(GetPlotForm(index)!=null)
+						GetPlotForm(index).Close();
 					m_Project.DeletePlot(index);
 					fgPlots.Rows.Remove(index);
 					m_PlotForms.RemoveAt(index);
@@ -1238,6 +1253,8 @@ namespace Spatial
 				if(MessageBox.Show(this, "Are you sure you want do delete the specified animation?", "Delete", MessageBoxButtons.YesNo)==DialogResult.Yes)
 				{
 					int index = fgAnim.Row;
+					if(GetAnimationForm(index)!=null)
+						GetAnimationForm(index).Close();
 					m_Project.DeleteAnimation(index);
 					fgAnim.Rows.Remove(index);
 					m_AnimationForms.RemoveAt(index);
@@ -1286,7 +1303,8 @@ namespace Spatial
 
 		/// <summary>
 		/// Activated fires on every return of focus. m_Startup makes the new/open dialog appear
-		/// only on the first activation.
+		/// only on the first activation. Shown runs it too, as a display without a window manager
+		/// never activates the window.
 		/// </summary>
 		private void frmMain_Activated(object sender, System.EventArgs e)
 		{
@@ -1322,6 +1340,8 @@ namespace Spatial
 
 		private void menuProjectInfo_Click(object sender, System.EventArgs e)
 		{
+			if(!m_HasProject)
+				return;
 			frmProjectInfo frm = new frmProjectInfo(m_Project);
 			frm.ShowDialog(this);
 			frm.Dispose();

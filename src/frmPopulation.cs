@@ -461,7 +461,7 @@ namespace Spatial
             // btnVarDynamic
             // 
             this.btnVarDynamic.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.btnVarDynamic.Enabled = false;
+            this.btnVarDynamic.Enabled = true;
             this.btnVarDynamic.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.btnVarDynamic.ForeColor = System.Drawing.SystemColors.ActiveCaption;
             this.btnVarDynamic.Location = new System.Drawing.Point(8, 424);
