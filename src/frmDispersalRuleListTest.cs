@@ -265,6 +265,10 @@ namespace Spatial
 
 		private void pictureBox1_Layout(object sender, System.Windows.Forms.LayoutEventArgs e)
 		{
+			// Mono lays the box out while InitializeComponent runs, before the constructor has
+			// set the rules; the constructor draws once they are set.
+			if (m_RuleList == null)
+				return;
 			if (m_BG != null)
 				m_BG.Dispose();
 

@@ -193,7 +193,6 @@ namespace Spatial
 			this.btnExport.Size = new System.Drawing.Size(56, 24);
 			this.btnExport.TabIndex = 37;
 			this.btnExport.Text = "Export";
-			this.btnExport.Visible = false;
 			this.btnExport.Click += new System.EventHandler(this.btnExport_Click);
 			// 
 			// grpSubs
@@ -471,6 +470,7 @@ namespace Spatial
 			{
                 btnColorMin.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientMinColor();
                 btnDefaultColor.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientMaxColor();
+                btnNoData.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientNoDataColor();
 				
 				lblValRange.Text = "Value Range = " + ((SpatialEngine.LandscapeData)m_Landscape).GetMinVal().ToString() + " to " +
 					((SpatialEngine.LandscapeData)m_Landscape).GetMaxVal().ToString();

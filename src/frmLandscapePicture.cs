@@ -169,7 +169,6 @@ namespace Spatial
             this.btnExport.Size = new System.Drawing.Size(56, 24);
             this.btnExport.TabIndex = 37;
             this.btnExport.Text = "Export";
-            this.btnExport.Visible = false;
             this.btnExport.Click += new System.EventHandler(this.btnExport_Click);
             // 
             // grpSubs
@@ -414,8 +413,7 @@ namespace Spatial
 			sfd.Filter = "XML Files (*.xml)|*.xml";
 			sfd.InitialDirectory = Application.StartupPath;
 			sfd.FileName = m_Landscape.Name();
-			sfd.ShowDialog(this);
-			if (sfd.FileName.Length > 0)
+			if (sfd.ShowDialog(this) == DialogResult.OK && sfd.FileName.Length > 0)
 				MessageBox.Show(this, m_Landscape.ToXML(sfd.FileName));
         }
 

@@ -320,6 +320,7 @@ namespace Spatial {
 			// 
 			this.vsColor.Location = new System.Drawing.Point(8, 16);
 			this.vsColor.Name = "vsColor";
+			this.vsColor.Rows.Fixed = 0;
 			this.vsColor.Size = new System.Drawing.Size(232, 200);
 			this.vsColor.TabIndex = 34;
 			this.vsColor.BeforeEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.vsColor_BeforeEdit);
@@ -959,7 +960,7 @@ namespace Spatial {
 				System.Windows.Forms.MessageBox.Show(this, "You must define regions before continuing.");
 				return;
 			}
-			if (this.vsColor.Rows.Count == 1) {
+			if (this.vsColor.Rows.Count == 0) {
 				System.Windows.Forms.MessageBox.Show(this, "You must define color criteria before continuing.");
 				return;
 			}
@@ -1062,7 +1063,7 @@ namespace Spatial {
 				System.Windows.Forms.MessageBox.Show(this, "You must define regions before continuing.");
 				return;
 			}
-			if (this.vsColor.Rows.Count == 1) {
+			if (this.vsColor.Rows.Count == 0) {
 				System.Windows.Forms.MessageBox.Show(this, "You must define color criteria before continuing.");
 				return;
 			}

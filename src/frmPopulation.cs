@@ -566,6 +566,10 @@ namespace Spatial
             }
             else
             {
+                // The window is redisplayed on every activation, so the combos are refilled
+                // from empty.
+                cboXYBasedOnPopulation.Items.Clear();
+                cboXYBasedOnPopulationVar.Items.Clear();
                 for(int i=0; i<m_Project.NumPopulations(); i++)
                     if(i!=m_Index) cboXYBasedOnPopulation.Items.Add(m_Project.GetPopulation(i).Name());
                 for (int i = 0; i < m_Population.NumAdditionalVars(); i++)

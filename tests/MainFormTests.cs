@@ -273,11 +273,13 @@ namespace Spatial.Tests
 				frmLandscapeData frm = new frmLandscapeData();
 				TestUtil.Call(main, "AddLandscape", frm);
 				Assert.True(frm.GetLandscape().AddSubscape(TestUtil.WriteAsciiGrid(dir, "h.asc", new float[,] { { 1, 2 }, { 3, 4 } })));
+				((LandscapeData)frm.GetLandscape()).SetGradientNoDataColor(Color.Black);
 				frm.Close();
 				TestUtil.Click(main, "fgLandscapes_DoubleClick");
 				frm = (frmLandscapeData)F<ArrayList>(main, "m_LandscapeForms")[0];
 				Assert.Equal("Value Range = 1 to 4", F<Label>(frm, "lblValRange").Text);
 				Assert.Equal(4f, Convert.ToSingle(F<C1FlexGrid>(frm, "fgData")[1, 1]));
+				Assert.Equal(Color.Black.ToArgb(), F<Button>(frm, "btnNoData").BackColor.ToArgb());
 			}
 		}
 
@@ -353,10 +355,16 @@ namespace Spatial.Tests
 			SPopulation pop = new SPopulation(prj, "Deer", new int[] { 1, 2 }, new int[] { 1, 2 }, 10, 10);
 			pop.AddAdditionalVar("Age", DataTypes.DataTypesEnum.INTEGER, "2");
 			prj.AddPopulation(pop);
+			prj.AddPopulation(new SPopulation(prj, "Ref", new int[] { 7 }, new int[] { 8 }, 10, 10));
 			using (frmMain main = MainWith(prj))
 			{
+				SelectRows(F<C1FlexGrid>(main, "fgPops"), 0);
 				TestUtil.Click(main, "btnPopulationsOpen_Click");
 				frmPopulation frm = (frmPopulation)F<ArrayList>(main, "m_PopulationForms")[0];
+				// Each activation redisplays the window: the reference combos keep one entry each.
+				TestUtil.Click(frm, "frmPopulation_Activated");
+				Assert.Single(F<ComboBox>(frm, "cboXYBasedOnPopulation").Items);
+				Assert.Single(F<ComboBox>(frm, "cboXYBasedOnPopulationVar").Items);
 				F<TextBox>(frm, "txtName").Text = " Elk ";
 				TestUtil.Click(frm, "txtName_Validated");
 				Assert.Equal("Elk", F<C1FlexGrid>(main, "fgPops")[0, 0]);

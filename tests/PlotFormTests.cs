@@ -213,6 +213,18 @@ namespace Spatial.Tests
 		}
 
 		[Fact]
+		public void PieGraphDialog_TakesASingleCriterion()
+		{
+			PlotLayerPopulationHistoryPieGraph layer = NewPieLayer();
+			frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, layer);
+			F<C1FlexGrid>(form, "vsColor").RemoveItem(1);
+			TestUtil.Click(form, "cmdOK_Click");
+
+			Assert.Equal(DialogResult.OK, form.DialogResult);
+			Assert.Equal(1, layer.GetColorCriteria().GetNumCriteria());
+		}
+
+		[Fact]
 		public void DensityDialog_GridGivesButtonsBesideTheCount_AndOKStoresCriteriaAndColours()
 		{
 			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);

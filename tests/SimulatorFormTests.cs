@@ -145,6 +145,28 @@ namespace Spatial.Tests
 		}
 
 		[Fact]
+		public void RuleTestWindowShowsTheWeightsOfTheCheckedRules()
+		{
+			new frmSimulator(m_Prj).Dispose();
+			DispersalRuleLandscapeDataPerm wall = new DispersalRuleLandscapeDataPerm(m_Prj);
+			wall.SetLandscapeIndex(1);
+			wall.SetUseValsDirectly(false);
+			wall.SetRangeTargetMax(0);
+			m_Prj.GetSimulationInfo().GetRuleList(1).Add(wall);
+			using (frmDispersalRuleListTest t = new frmDispersalRuleListTest(m_Prj, 1))
+			{
+				Label top = TestUtil.Field<Label>(t, "lblProbMax");
+				Assert.NotNull(TestUtil.Field<PictureBox>(t, "pictureBox1").Image);
+				Assert.NotEqual("Prob = 0.125000", top.Text);
+				// With the wall checked only staying put remains: 0.20 / 8 in each direction.
+				C1FlexGrid rules = TestUtil.Field<C1FlexGrid>(t, "fgRules");
+				rules[1, 0] = true;
+				TestUtil.Call(t, "fgRules_AfterEdit", rules, new RowColEventArgs(1, 0));
+				Assert.Equal("Prob = 0.125000", top.Text);
+			}
+		}
+
+		[Fact]
 		public void PoissonAsksForAWholeNumberWithinTheMaximumDistance()
 		{
 			// The values btnPoisson_Click passes for a maximum distance of 10.
