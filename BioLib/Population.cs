@@ -378,7 +378,7 @@ namespace BioLib
 			}
 		}
 
-		private static string ChildText(XPathNavigator nav, string child)
+		protected static string ChildText(XPathNavigator nav, string child)
 		{
 			XPathNavigator node = nav.SelectSingleNode(child);
 			return node == null ? string.Empty : node.Value;

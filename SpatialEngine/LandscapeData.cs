@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Xml;
 using System.Xml.XPath;
 
@@ -140,12 +138,7 @@ namespace SpatialEngine
 				for (int x = 0; x < width; x++)
 					pixels[y * width + x] = cellColors[row * m_Width + (int)((long)x * m_Width / width)];
 			}
-			Bitmap bmp = new Bitmap(width, height, PixelFormat.Format32bppArgb);
-			BitmapData bits = bmp.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
-			for (int y = 0; y < height; y++)
-				Marshal.Copy(pixels, y * width, new IntPtr(bits.Scan0.ToInt64() + (long)y * bits.Stride), width);
-			bmp.UnlockBits(bits);
-			return bmp;
+			return PlotLayer.NewBitmap(pixels, width, height);
 		}
 
 		protected override void WriteXML(XmlDocument doc, XmlElement element)

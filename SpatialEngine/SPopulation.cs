@@ -215,12 +215,6 @@ namespace SpatialEngine
 			}
 		}
 
-		private static string ChildText(XPathNavigator nav, string child)
-		{
-			XPathNavigator node = nav.SelectSingleNode(child);
-			return node == null ? string.Empty : node.Value;
-		}
-
 		public override XmlElement ToXML(XmlDocument doc)
 		{
 			XmlElement pop = base.ToXML(doc);
