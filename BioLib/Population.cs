@@ -192,6 +192,7 @@ namespace BioLib
 				return false;
 			}
 			m_History.AddRange(entries);
+			HistoryAdded();
 			return true;
 		}
 
@@ -220,8 +221,12 @@ namespace BioLib
 				return false;
 			}
 			m_History.AddRange(entries);
+			HistoryAdded();
 			return true;
 		}
+
+		/// <summary>Called once AddHistoryText or AddHistoryXML has added its entries.</summary>
+		protected virtual void HistoryAdded() { }
 
 		private static void StartProgress(ProgressBar bar, int count)
 		{

@@ -85,6 +85,12 @@ namespace SpatialEngine
 			m_Layers.RemoveAt(index);
 			m_LayerDrawn.RemoveAt(index);
 		}
+		/// <summary>Called by SpatialProject when a landscape (or population) is deleted: the layers drawn from it are deleted.</summary>
+		internal void ItemDeleted(bool landscape, int index)
+		{
+			for (int i = m_Layers.Count - 1; i >= 0; i--)
+				if (!m_Layers[i].ItemDeleted(landscape, index)) DeleteLayer(i);
+		}
 		/// <summary>Moves the layer at from, with its drawn flag, to index to; those in between shift by one.</summary>
 		public void ReorderLayer(int from, int to)
 		{
@@ -100,15 +106,13 @@ namespace SpatialEngine
 		/// <summary>
 		/// Writes an AVI file of one frame per time step from start to stop (by increment): the
 		/// background, then the drawn layers in order, each at the frame's time step. The progress
-		/// bar's maximum is the number of frames and it advances once per frame. Only "None"
-		/// (uncompressed 24-bit frames) can be written; any other compression throws an exception
-		/// naming it. The settings used are kept as the animation's.
+		/// bar's maximum is the number of frames and it advances once per frame. The frames are
+		/// always written uncompressed (24-bit): AviWriter stands in for the Windows codecs of the
+		/// other compression choices. The settings used, compression included, are kept as the animation's.
 		/// </summary>
 		public void CreateAnimation(string fileName, ProgressBar progress, int timeStepStart, int timeStepStop, int timeStepIncrement, Color background,
 			BlendMethods.BlendMethodsEnum blend, int width, int height, int fps, string compression)
 		{
-			if (compression != "None")
-				throw new NotSupportedException("The compression \"" + compression + "\" is not available here: no " + compression + " codec can be used. Choose \"None\" to write uncompressed frames.");
 			if (timeStepIncrement <= 0 || timeStepStop < timeStepStart)
 				throw new ArgumentException("The animation has no frames: check the time steps to begin and end it.");
 			m_Width = width;

@@ -1,3 +1,6 @@
+// Stand-in for the Windows video codecs ("MPEG 4", "Indeo 5") that the animation window offers, which
+// these machines do not have and no package serves: whichever compression is chosen, this writer
+// writes the frames uncompressed, a valid, playable AVI.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

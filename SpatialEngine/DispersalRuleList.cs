@@ -98,6 +98,18 @@ namespace SpatialEngine
 					((DispersalRulePopulationAttraction)r).PopulationDeleted(index);
 		}
 
+		/// <summary>Called when a landscape is deleted: rules on it are removed, rules on a later one move down one.</summary>
+		internal void LandscapeDeleted(int index)
+		{
+			for (int i = m_Rules.Count - 1; i >= 0; i--)
+			{
+				DispersalRuleMapped r = m_Rules[i] as DispersalRuleMapped;
+				if (r == null || r.GetLandscapeIndex() < index) continue;
+				if (r.GetLandscapeIndex() == index) m_Rules.RemoveAt(i);
+				else r.SetLandscapeIndex(r.GetLandscapeIndex() - 1);
+			}
+		}
+
 		/// <summary>
 		/// The relative weights of the destinations from (x, y) within the bounds given to
 		/// PreloadRules: [direction, distance], direction 0 = north then clockwise by 45 degrees, the

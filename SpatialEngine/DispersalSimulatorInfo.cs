@@ -103,5 +103,12 @@ namespace SpatialEngine
 			foreach (DispersalRuleList l in m_RuleLists)
 				l.PopulationDeleted(index);
 		}
+
+		/// <summary>Called by SpatialProject.DeleteLandscape, so the landscape rules keep reading the same landscapes.</summary>
+		public void DeleteLandscape(int index)
+		{
+			foreach (DispersalRuleList l in m_RuleLists)
+				l.LandscapeDeleted(index);
+		}
 	}
 }

@@ -37,6 +37,12 @@ namespace SpatialEngine
 		/// <summary>Appends the layer, so it is drawn over the others.</summary>
 		public void AddLayer(PlotLayer layer) { m_Layers.Add(layer); }
 		public void DeleteLayer(int index) { m_Layers.RemoveAt(index); }
+		/// <summary>Called by SpatialProject when a landscape (or population) is deleted: the layers drawn from it are deleted.</summary>
+		internal void ItemDeleted(bool landscape, int index)
+		{
+			for (int i = m_Layers.Count - 1; i >= 0; i--)
+				if (!m_Layers[i].ItemDeleted(landscape, index)) DeleteLayer(i);
+		}
 		/// <summary>Moves the layer at from to index to; the layers in between shift by one.</summary>
 		public void ReorderLayer(int from, int to)
 		{

@@ -24,6 +24,8 @@ namespace SpatialEngine
 		private int m_BoundsY;
 		private int m_XYPopulation = -1;
 		private int m_XYVar = -1;
+		/// <summary>True when the bounds were fitted to the individuals, the files having given none.</summary>
+		private bool m_FitBounds;
 
 		/// <summary>
 		/// numIndividuals individuals named "1".."n" over landscapeWidth x landscapeHeight: Random
@@ -94,11 +96,18 @@ namespace SpatialEngine
 		/// <summary>Bounds of one more than the largest x and y of any individual, current or in the history (at least 1).</summary>
 		private void FitBounds()
 		{
+			m_FitBounds = true;
 			m_BoundsX = 1;
 			m_BoundsY = 1;
 			for (int i = 0; i < NumIndividuals(); i++) Fit(GetIndividual(i));
 			for (int t = 0; t < NumTimeStepsSimulated(); t++)
 				for (int i = 0; i < NumHistoryIndividuals(t); i++) Fit(GetHistoryIndividual(t, i));
+		}
+
+		/// <summary>History read from files after the population: bounds fitted to the individuals are fitted again to cover it.</summary>
+		protected override void HistoryAdded()
+		{
+			if (m_FitBounds) FitBounds();
 		}
 
 		private void Fit(Individual individual)

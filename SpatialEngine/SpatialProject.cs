@@ -152,20 +152,37 @@ namespace SpatialEngine
 			return -1;
 		}
 		public void AddLandscape(Landscape l) { m_Landscapes.Add(l); }
-		public void DeleteLandscape(int index) { m_Landscapes.RemoveAt(index); }
+		/// <summary>
+		/// Also tells the simulation settings, so the landscape rules follow, and the plots and
+		/// animations, so their layers follow.
+		/// </summary>
+		public void DeleteLandscape(int index)
+		{
+			m_Landscapes.RemoveAt(index);
+			if (m_SimulationInfo != null) m_SimulationInfo.DeleteLandscape(index);
+			LayersItemDeleted(true, index);
+		}
 
 		public int NumPopulations() { return m_Populations.Count; }
 		public SPopulation GetPopulation(int index) { return m_Populations[index]; }
 		public void AddPopulation(SPopulation p) { m_Populations.Add(p); }
 		/// <summary>
-		/// Also tells the simulation settings, when there are any, so their lists follow, and the
-		/// other populations, so their location references follow.
+		/// Also tells the simulation settings, when there are any, so their lists follow, the
+		/// other populations, so their location references follow, and the plots and animations.
 		/// </summary>
 		public void DeletePopulation(int index)
 		{
 			m_Populations.RemoveAt(index);
 			foreach (SPopulation p in m_Populations) p.PopulationDeleted(index);
 			if (m_SimulationInfo != null) m_SimulationInfo.DeletePopulation(index);
+			LayersItemDeleted(false, index);
+		}
+
+		/// <summary>The layers drawn from the deleted landscape (or population) go; the others keep naming the same one.</summary>
+		private void LayersItemDeleted(bool landscape, int index)
+		{
+			foreach (Plot p in m_Plots) p.ItemDeleted(landscape, index);
+			foreach (Animation a in m_Animations) a.ItemDeleted(landscape, index);
 		}
 
 		public int NumPlots() { return m_Plots.Count; }

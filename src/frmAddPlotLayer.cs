@@ -42,6 +42,7 @@ namespace Spatial
 			//Static Locations
 			//	there are populations
 			radioPopulationStaticLocations.Enabled = (prjRef.NumPopulations() > 0);
+			radioPopulationStaticDensity.Enabled = radioPopulationStaticLocations.Enabled;
 
 			//	If population history isn't available, then they're not available for each, respecitvely
 			radioPopulationHistoryLocations.Enabled = false;
@@ -61,6 +62,7 @@ namespace Spatial
 				// history locations stay disabled.
 				radioPopulationHistoryLocations.Enabled = Test;
 			}//End of if at least one population
+			radioPopulationHistoryPieGraph.Enabled = radioPopulationHistoryLocations.Enabled;
 
 		}
 

@@ -334,6 +334,7 @@ namespace Spatial
 				this.txtFolder.Text = dlg.SelectedPath;
 				this.fileListBox1.Path = this.txtFolder.Text;
 			}
+			dlg.Dispose();
 		}
 
 		/// <summary>

@@ -502,6 +502,7 @@ namespace Spatial
             this.Text = "New Animation";
             this.Closing += new System.ComponentModel.CancelEventHandler(this.frmAnimation_Closing);
             this.Enter += new System.EventHandler(this.frmAnimation_Enter);
+            this.Activated += new System.EventHandler(this.frmAnimation_Enter);
             this.grpAnim.ResumeLayout(false);
             this.grpLayers.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.fgAnim)).EndInit();
@@ -561,27 +562,37 @@ namespace Spatial
 				frmPlotLayerLandscape form = new frmPlotLayerLandscape(m_ProjectRef, (SpatialEngine.PlotLayerLandscape)lay);
 				// Each plot type opens its own dialog. EditLayer returns true only on OK, and
 				// returns false for any type not listed here.
-				return form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				form.Dispose();
+				return ok;
 			}
 			else if(lay.GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticLocations)
 			{
 				frmPlotLayerPopulationStaticLocations form = new frmPlotLayerPopulationStaticLocations(m_ProjectRef, (SpatialEngine.PlotLayerPopulationStaticLocations)lay);
-				return form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				form.Dispose();
+				return ok;
 			}
 			else if(lay.GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryLocations)
 			{
 				frmPlotLayerPopulationHistoryLocations form = new frmPlotLayerPopulationHistoryLocations(m_ProjectRef, (SpatialEngine.PlotLayerPopulationHistoryLocations)lay);
-				return form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				form.Dispose();
+				return ok;
 			}
 			else if(lay.GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticDensity)
 			{
 				frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_ProjectRef, (SpatialEngine.PlotLayerPopulationStaticDensity)lay);
-				return form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				form.Dispose();
+				return ok;
 			}
 			else if(lay.GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryPieGraph)
 			{
 				frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_ProjectRef, (SpatialEngine.PlotLayerPopulationHistoryPieGraph)lay);
-				return form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+				form.Dispose();
+				return ok;
 			}
 			else
 			{ return false;}
@@ -639,11 +650,23 @@ namespace Spatial
 					layer = new SpatialEngine.PlotLayerPopulationStaticDensity("New Population Static Density Layer", 0, -1, m_ProjectRef, Color.FromKnownColor(KnownColor.Window), Color.Red, false, 10, 10, false);
 					boolRet = EditLayer(layer);
 				}
+				else if(form.GetPlotLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryLocations
+					|| form.GetPlotLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryPieGraph)
+				{
+					// History layers span every time step population 0 has simulated, as in frmPlot.
+					int lastTimeStep = Math.Max(0, ((BioLib.Population)m_ProjectRef.GetPopulation(0)).NumTimeStepsSimulated() - 1);
+					if(form.GetPlotLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryLocations)
+						layer = new SpatialEngine.PlotLayerPopulationHistoryLocations("New Population History Locations Layer", 0, 0, lastTimeStep, m_ProjectRef, Color.Black);
+					else
+						layer = new SpatialEngine.PlotLayerPopulationHistoryPieGraph("New Population History Pie Graph Layer", 0, m_ProjectRef, 0, lastTimeStep, 20, null, null,
+							SpatialEngine.TitlePositions.TitlePositionsEnum.Top, this.Font, Color.Black, SpatialEngine.PlotLabelTypes.PlotLabelTypesEnum.Percent, this.Font, Color.Black);
+					boolRet = EditLayer(layer);
+				}
 				else
 				{ boolRet = false;}
 			
 				// A new layer joins the animation only when its edit dialog returned OK.
-				// Cancelling discards it, and other layer types never reach this point.
+				// Cancelling discards it.
 				if(boolRet && layer != null)
 				{
 					m_Animation.AddLayer(layer);
@@ -750,6 +773,7 @@ namespace Spatial
 						MessageBox.Show(this, er.Message);
 					}
 				}
+				dlg.Dispose();
 			}
 		}
 

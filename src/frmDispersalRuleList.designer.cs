@@ -475,32 +475,37 @@ namespace Spatial
 			if (r.GetDispersalRuleType() == SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.Landscape)
 			{
 				frmDispersalRuleLandscape frm = new frmDispersalRuleLandscape(m_Project, (SpatialEngine.DispersalRuleLandscape) r);
-				if (frm.ShowDialog() == DialogResult.OK)
-					return true;
+				bool ok = frm.ShowDialog() == DialogResult.OK;
+				frm.Dispose();
+				return ok;
 			}
 			else if (r.GetDispersalRuleType() == SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.Population)
 			{
 				frmDispersalRulePopulationAttraction frm = new frmDispersalRulePopulationAttraction(m_Project, (SpatialEngine.DispersalRulePopulationAttraction) r, m_PopIndex);
-				if (frm.ShowDialog() == DialogResult.OK)
-					return true;
+				bool ok = frm.ShowDialog() == DialogResult.OK;
+				frm.Dispose();
+				return ok;
 			}
 			else if (r.GetDispersalRuleType() == SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.LandscapeData_Attract)
 			{
 				frmDispersalRuleLandscapeDataAttract frm = new frmDispersalRuleLandscapeDataAttract(m_Project, (SpatialEngine.DispersalRuleLandscapeDataAttract) r);
-				if (frm.ShowDialog() == DialogResult.OK)
-					return true;
+				bool ok = frm.ShowDialog() == DialogResult.OK;
+				frm.Dispose();
+				return ok;
 			}
 			else if (r.GetDispersalRuleType() == SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.LandscapeData_Perm)
 			{
 				frmDispersalRuleLandscapeDataPerm frm = new frmDispersalRuleLandscapeDataPerm(m_Project, (SpatialEngine.DispersalRuleLandscapeDataPerm) r);
-				if (frm.ShowDialog() == DialogResult.OK)
-					return true;
+				bool ok = frm.ShowDialog() == DialogResult.OK;
+				frm.Dispose();
+				return ok;
 			}
 			else if (r.GetDispersalRuleType() == SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.LandscapeData_Rate)
 			{
 				frmDispersalRuleLandscapeDataRate frm = new frmDispersalRuleLandscapeDataRate(m_Project, (SpatialEngine.DispersalRuleLandscapeDataRate) r);
-				if (frm.ShowDialog() == DialogResult.OK)
-					return true;
+				bool ok = frm.ShowDialog() == DialogResult.OK;
+				frm.Dispose();
+				return ok;
 			}
 			
 			return false;
@@ -672,6 +677,7 @@ namespace Spatial
 				
 				fgDefaultProbs_AfterEdit(null, null);
 			}
+			frm.Dispose();
 		}
 
         private void btnFromFile_Click(object sender, EventArgs e)
@@ -717,6 +723,7 @@ namespace Spatial
 				
                 fgDefaultProbs_AfterEdit(null, null);
             }
+            dlg.Dispose();
         }
     }
 }

@@ -229,6 +229,7 @@ namespace Spatial
 				btnColorMax.BackColor = colourDlg.Color;
 				DrawRuleTest(-1,-1);
 			}
+			colourDlg.Dispose();
 		}
 
 		private void btnColorMin_Click(object sender, System.EventArgs e)
@@ -241,6 +242,7 @@ namespace Spatial
 				btnColorMin.BackColor = colourDlg.Color;
 				DrawRuleTest(-1,-1);
 			}
+			colourDlg.Dispose();
 		}
 		
 

@@ -335,6 +335,9 @@ namespace Spatial
 			OpenFileDialog dlg = new OpenFileDialog();
 			dlg.DefaultExt = ".spj";
 			dlg.Filter = "Spatial Project Files (*.spj)|*.spj";
+			// Starts in the named file's folder, else in the home folder (Mono's default may not exist).
+			string folder = txtFileName.Text.Trim().Length > 0 ? Path.GetDirectoryName(Path.GetFullPath(txtFileName.Text.Trim())) : "";
+			dlg.InitialDirectory = Directory.Exists(folder) ? folder : Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 			if(dlg.ShowDialog(this)==DialogResult.OK)
 				txtFileName.Text = dlg.FileName;
 			dlg.Dispose();

@@ -100,6 +100,7 @@ namespace Spatial
 			this.Text = "New Landscape";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.frmLandscape_Closing);
 			this.Enter += new System.EventHandler(this.frmLandscape_Enter);
+			this.Activated += new System.EventHandler(this.frmLandscape_Enter);
 			this.ResumeLayout(false);
 
 		}

@@ -529,6 +529,7 @@ namespace Spatial
 				if(!m_Landscape.AddSubscape(dlgOpen.FileName)) 
 				{
 					MessageBox.Show(this, "Please specify a valid ASCII data file.");
+					dlgOpen.Dispose();
 					return false;
 				}
                 // The colours and range are read again after the add, since the engine now holds
@@ -537,8 +538,10 @@ namespace Spatial
                 btnDefaultColor.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientMaxColor();
 				lblValRange.Text = "Value Range = " + ((SpatialEngine.LandscapeData)m_Landscape).GetMinVal().ToString() + " to " +
 					((SpatialEngine.LandscapeData)m_Landscape).GetMaxVal().ToString();
+				dlgOpen.Dispose();
 				return true;
 			}
+			dlgOpen.Dispose();
 			return false;
 		}
 
@@ -616,6 +619,7 @@ namespace Spatial
 			// An empty file name skips the export. The message shows whatever ToXML returns.
 			if(result == DialogResult.OK && saveFile.FileName.Length > 0)
 				MessageBox.Show(this, this.m_Landscape.ToXML(saveFile.FileName));
+			saveFile.Dispose();
 		}
 
 		/// <summary>
@@ -641,6 +645,8 @@ namespace Spatial
 					// then its image. Each image after it moves down one slot.
 					int index = lvSubs.SelectedIndices[0];
 					DeleteSubscape(index);
+					lblValRange.Text = m_Landscape.GetNumSubscapes() == 0 ? "Value Range = undefined" : "Value Range = " +
+						((SpatialEngine.LandscapeData)m_Landscape).GetMinVal().ToString() + " to " + ((SpatialEngine.LandscapeData)m_Landscape).GetMaxVal().ToString();
 					lvSubs.Items[index].Remove();
 					imageList1.Images.RemoveAt(index);
 					// After the removal, the items from index onward must point at the image one

@@ -358,11 +358,14 @@ namespace Spatial
 			ofd.InitialDirectory = ((frmMain) this.MdiParent).Project().GetFolder();
 			ofd.Filter = "Image Files(*.BMP;*.GIF;*.JPG;*.JPEG;*.PNG;*.TIFF;*.TIF;*.Exif;*.WMF;*.EMF)|*.BMP;*.GIF;*.JPG;*.JPEG;*.PNG;*.TIFF;*.TIF;*.Exif;*.WMF;*.EMF";
 			ofd.DefaultExt = ".BMP";
-			if (ofd.ShowDialog(this) == DialogResult.OK)
+			bool ok = ofd.ShowDialog(this) == DialogResult.OK;
+			string fileName = ofd.FileName;
+			ofd.Dispose();
+			if (ok)
 			{
 				// A file the engine rejects is reported to the user, and false is returned so no
 				// list item is created for it.
-				if (!m_Landscape.AddSubscape(ofd.FileName))
+				if (!m_Landscape.AddSubscape(fileName))
 				{
 					MessageBox.Show(this, "Please specify a valid picture to add.");
                     return false;
@@ -415,6 +418,7 @@ namespace Spatial
 			sfd.FileName = m_Landscape.Name();
 			if (sfd.ShowDialog(this) == DialogResult.OK && sfd.FileName.Length > 0)
 				MessageBox.Show(this, m_Landscape.ToXML(sfd.FileName));
+			sfd.Dispose();
         }
 
         private void btnClose_Click(object sender, System.EventArgs e)

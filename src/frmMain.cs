@@ -134,24 +134,32 @@ namespace Spatial
 			fgAnim[aIndex,0] = name;
 		}
 
+		/// <summary>
+		/// A row that is already selected keeps the selection as it is: Show on several selected
+		/// rows activates each new window in turn, and the rows after it must stay selected.
+		/// </summary>
 		public void SetActivePopulation(int popIndex)
 		{
-			fgPops.Row = popIndex;
+			if(!fgPops.Rows[popIndex].Selected)
+				fgPops.Row = popIndex;
 		}
 
 		public void SetActiveLandscape(int lndIndex)
 		{
-			fgLandscapes.Row = lndIndex;
+			if(!fgLandscapes.Rows[lndIndex].Selected)
+				fgLandscapes.Row = lndIndex;
 		}
 
 		public void SetActivePlot(int pIndex)
 		{
-			fgPlots.Row = pIndex;
+			if(!fgPlots.Rows[pIndex].Selected)
+				fgPlots.Row = pIndex;
 		}
 
 		public void SetActiveAnimation(int aIndex)
 		{
-			fgAnim.Row = aIndex;
+			if(!fgAnim.Rows[aIndex].Selected)
+				fgAnim.Row = aIndex;
 		}
 
 		/// <summary>
@@ -875,6 +883,28 @@ namespace Spatial
 		}
 
 		/// <summary>
+		/// The open population windows show again what the engine holds, as on activation,
+		/// which Mono does not raise after a dialog closes.
+		/// </summary>
+		private void DisplayPopulations()
+		{
+			for(int i=0; i<m_PopulationForms.Count; i++)
+				if(GetPopulationForm(i)!=null)
+					GetPopulationForm(i).DisplayPopulation();
+		}
+
+		/// <summary>
+		/// A deleted landscape or population takes its plot and animation layers with it, so
+		/// their open windows close, as LoadProject closes a previous project's; Show builds them again.
+		/// </summary>
+		private void ClosePlotsAndAnimations()
+		{
+			foreach(Form child in this.MdiChildren)
+				if(child is frmPlot || child is frmAnimation)
+					child.Close();
+		}
+
+		/// <summary>
 		/// tabIndex chooses which page of frmIntro opens first. When the dialog returns OK, tab 0
 		/// builds a new project from name, folder and notes, and any other tab loads one from a
 		/// file. It returns false on cancel, and m_Project is then left unchanged.
@@ -1056,6 +1086,7 @@ namespace Spatial
 				if(!m_Project.Save(dlg.FileName))
 					MessageBox.Show("There has been an error saving the file " + dlg.FileName);
 			}
+			dlg.Dispose();
 		}
 
 		/// <summary>
@@ -1100,7 +1131,8 @@ namespace Spatial
 						frmLandscape frmLand = null;
 						// Only Picture and Data landscapes have a window type here. Any other type
 						// leaves the slot null and returns at once, so selected rows after it are
-						// not shown.
+						// not shown. A window that disposed itself (its landscape's files could not
+						// be read) is not kept either.
 						switch(m_Project.GetLandscape(i).GetLandscapeType())
 						{
 							case LandscapeTypes.LandscapeTypesEnum.Picture:
@@ -1110,6 +1142,8 @@ namespace Spatial
 								frmLand = new frmLandscapeData((LandscapeData)m_Project.GetLandscape(i));
 								break;
 						}
+						if(frmLand!=null && frmLand.IsDisposed)
+							continue;
 						m_LandscapeForms[i] = frmLand;
 						if(frmLand==null)
 							return;
@@ -1137,6 +1171,7 @@ namespace Spatial
 					if(GetLandscapeForm(index)!=null)
 						GetLandscapeForm(index).Close();
 					m_Project.DeleteLandscape(index);
+					ClosePlotsAndAnimations();
 					fgLandscapes.Rows.Remove(index);
 					grpLandscapes.Text = "Landscapes (" + m_Project.NumLandscapes().ToString() + ")";
 					m_LandscapeForms.RemoveAt(index);
@@ -1168,6 +1203,8 @@ namespace Spatial
 					for(int i=0; i<m_PopulationForms.Count; i++)
 						if(GetPopulationForm(i)!=null)
 							GetPopulationForm(i).SetIndex(i);
+					DisplayPopulations();
+					ClosePlotsAndAnimations();
 					if(index<fgPops.Rows.Count)
 						fgPops.Row = index;
 					else if(fgPops.Rows.Count>0)
@@ -1329,8 +1366,12 @@ namespace Spatial
 
 		private void btnOpenSimulator_Click(object sender, System.EventArgs e)
 		{
+			if(!m_HasProject)
+				return;
 			frmSimulator frmSim = new frmSimulator(m_Project);
 			frmSim.ShowDialog();
+			frmSim.Dispose();
+			DisplayPopulations();
 		}
 
 		private void fgAnim_DoubleClick(object sender, System.EventArgs e)

@@ -242,6 +242,7 @@ namespace Spatial
 			this.Text = "New Plot";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.frmPlot_Closing);
 			this.Enter += new System.EventHandler(this.frmPlot_Enter);
+			this.Activated += new System.EventHandler(this.frmPlot_Enter);
 			this.grpLayers.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.fgPlot)).EndInit();
 			this.ResumeLayout(false);

@@ -1182,6 +1182,7 @@ namespace Spatial {
 			if (frmRegions.ShowDialog() == DialogResult.OK) {
 				DrawNodePreview();
 			}
+			frmRegions.Dispose();
 		}
 
 		private void frmPlotLayerPopulationHistoryPieGraph_Load(object sender, System.EventArgs e) {

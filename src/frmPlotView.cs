@@ -73,6 +73,8 @@ namespace Spatial
 		/// </summary>
 		private int m_SelectSizing;
 
+		private bool m_SettingImage; // set while UpdatePlot sets picView.Image
+
 		// hand mode info
 		private bool m_HandMoving;
 		private Point m_HandStartPoint;
@@ -541,11 +543,15 @@ namespace Spatial
 				// In select mode the stencil bitmap is shown instead of the plain plot.
 				// UnloadSelectPanel nulls m_SelectBM, so this falls back to the plot once select
 				// mode is left.
+				// Mono lays pnlMain out again when the image is set; m_SettingImage keeps
+				// pnlMain_Layout from reloading the select panel then.
+				m_SettingImage = true;
 				if ((m_SelectBM != null) && (m_ViewMode == VIEWMODE_SELECT))
 				{
 					picView.Image = m_SelectBM;
 				}
 				else picView.Image = m_PlotBMP;
+				m_SettingImage = false;
 			}
 		}
 
@@ -1102,7 +1108,7 @@ namespace Spatial
 				case VIEWMODE_SELECT:
 					if (e.Button == MouseButtons.Right)
 					{
-						if (PointInSelectRect(e.X, e.Y)) cmenuZelect.Show(this, new System.Drawing.Point(e.X, e.Y));
+						if (PointInSelectRect(e.X, e.Y)) cmenuZelect.Show(picView, new System.Drawing.Point(e.X, e.Y));
 					}
 					else if ((m_SelectCreating) || (m_SelectMoving || m_SelectSizing >= 0))
 					{
@@ -1177,6 +1183,7 @@ namespace Spatial
 
 		private void pnlMain_Layout(object sender, System.Windows.Forms.LayoutEventArgs e)
 		{
+			if (m_SettingImage) return;
 			// picView is shrunk by whichever scroll bars are visible, and the other bar is resized
 			// to match.
 			if (vscrMain.Visible)
@@ -1220,6 +1227,7 @@ namespace Spatial
 				if (String.Compare(extension, "gif", true) == 0) picView.Image.Save(saveBMP.FileName, System.Drawing.Imaging.ImageFormat.Gif);
 				if (String.Compare(extension, "jpg", true) == 0) picView.Image.Save(saveBMP.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
 			}
+			saveBMP.Dispose();
 		}
 
 		private void menuZoom100_Click(object sender, System.EventArgs e)

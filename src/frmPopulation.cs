@@ -500,6 +500,7 @@ namespace Spatial
             this.Load += new System.EventHandler(this.frmPopulation_Load);
             this.Activated += new System.EventHandler(this.frmPopulation_Activated);
             this.Enter += new System.EventHandler(this.frmPopulation_Enter);
+            this.Activated += new System.EventHandler(this.frmPopulation_Enter);
             this.Closing += new System.ComponentModel.CancelEventHandler(this.frmPopulation_Closing);
             ((System.ComponentModel.ISupportInitialize)(this.fgIndividuals)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.fgPop)).EndInit();
@@ -512,7 +513,7 @@ namespace Spatial
 		#endregion
 
         ///<summary>Displays the data in the population this Population form is managing.</summary>
-        private void DisplayPopulation()
+        public void DisplayPopulation()
         {
             //general info
             txtName.Text = m_Population.Name();
@@ -622,6 +623,7 @@ namespace Spatial
             // ToXML returns a message, which is shown to the user. Cancelling the dialog or
             // leaving the file name empty does nothing.
             if (dlgExport.ShowDialog(this) == DialogResult.OK && dlgExport.FileName.Length > 0) MessageBox.Show(this, m_Population.ToXML(dlgExport.FileName));
+            dlgExport.Dispose();
         }
 
         private void frmPopulation_Enter(object sender, System.EventArgs e)
@@ -686,6 +688,8 @@ namespace Spatial
                 // population 3. This handler and the two combo handlers must use the same mapping.
                 if (popIndex >= m_Index) popIndex++;
                 m_Population.SetXYBasedOnPopulation(popIndex, cboXYBasedOnPopulationVar.SelectedIndex);
+                // The engine has moved the individuals, so X and Y are shown again.
+                DisplayPopulation();
             }
             varXY1.Enabled = radioXYBasedOnPopulation.Checked;
             varXY2.Enabled = radioXYBasedOnPopulation.Checked;
@@ -702,6 +706,8 @@ namespace Spatial
                 // radioXYBasedOnPopulation_CheckedChanged.
                 if (popIndex >= m_Index) popIndex++;
                 m_Population.SetXYBasedOnPopulation(popIndex, cboXYBasedOnPopulationVar.SelectedIndex);
+                // The engine has moved the individuals, so X and Y are shown again.
+                DisplayPopulation();
             }
         }
 
@@ -719,6 +725,8 @@ namespace Spatial
                 // radioXYBasedOnPopulation_CheckedChanged.
                 if (popIndex >= m_Index) popIndex++;
                 m_Population.SetXYBasedOnPopulation(popIndex, cboXYBasedOnPopulationVar.SelectedIndex);
+                // The engine has moved the individuals, so X and Y are shown again.
+                DisplayPopulation();
             }
         }
 	    #endregion
@@ -754,6 +762,7 @@ namespace Spatial
                 // reference-population option can become available.
                 DisplayPopulation();
             }
+            dlgAddVar.Dispose();
         }
 
         private void fgIndividuals_BeforeEdit(object sender, C1.Win.C1FlexGrid.RowColEventArgs e)
@@ -866,6 +875,7 @@ namespace Spatial
             if (dlgVar.ShowDialog() == DialogResult.OK)
             {
             }
+            dlgVar.Dispose();
         }
 	}
 }

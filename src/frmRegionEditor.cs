@@ -249,6 +249,10 @@ namespace Spatial
 
 		private void frmRegionEditor_Load(object sender, System.EventArgs e)
 		{
+			// The surface keeps its designed size after auto-scaling (Mono has no Tahoma): the
+			// pie-graph dialog converts region positions with 648 x 336.
+			picNodePreview.Size = new Size(648, 336);
+			DrawPreview();
 		}
 
 		private void btnColorAdd_Click(object sender, System.EventArgs e)

@@ -335,6 +335,7 @@ namespace Spatial
 				//update the display.
 				DisplayInfo();
 			}
+			f.Dispose();
 
 		}
 

@@ -192,6 +192,7 @@ namespace Spatial.Tests
 				Assert.Empty(main.MdiChildren);
 				Assert.Equal(new object[] { null }, F<ArrayList>(main, "m_PopulationForms").ToArray());
 				Assert.Empty(F<ArrayList>(main, "m_LandscapeForms"));
+				SelectRows(F<C1FlexGrid>(main, "fgPops"), 0);
 				TestUtil.Click(main, "btnPopulationsOpen_Click");
 				Assert.Equal("Only", ((frmPopulation)F<ArrayList>(main, "m_PopulationForms")[0]).GetPopulation().Name());
 			}

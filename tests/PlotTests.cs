@@ -280,8 +280,10 @@ namespace Spatial.Tests
 				AssertColor(Color.White, pixel(5, 8));
 			}
 
-			Exception ex = Assert.ThrowsAny<Exception>(() => anim.CreateAnimation(file, bar, 0, 2, 1, Color.White, NORMAL, 10, 10, 5, "MPEG 4"));
-			Assert.Contains("MPEG 4", ex.Message);
+			// The Windows codecs are stood in for by the same uncompressed frames; the choice is kept.
+			anim.CreateAnimation(file, bar, 0, 2, 1, Color.White, NORMAL, 10, 10, 5, "MPEG 4");
+			Assert.Equal(f, File.ReadAllBytes(file));
+			Assert.Equal("MPEG 4", anim.GetCompressionMode());
 		}
 
 		[Fact]

@@ -183,6 +183,7 @@ namespace Spatial.Tests
 			Assert.Null(forms[1]);
 			Assert.NotNull(forms[0]);
 
+			plots.Row = 1;
 			TestUtil.Click(main, "btnPlotsOpen_Click");
 			frmPlot reopened = (frmPlot)forms[1];
 			Assert.NotSame(second, reopened);

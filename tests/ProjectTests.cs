@@ -224,12 +224,36 @@ namespace Spatial.Tests
 			}
 			prj.GetPopulation(2).SetXYBasedOnPopulation(1, 0);
 			prj.GetPopulation(1).SetXYBasedOnPopulation(0, 0);
+			DispersalSimulatorInfo info = new DispersalSimulatorInfo(prj);
+			prj.SetSimulationInfo(info);
+			Plot plot = new Plot("plot", prj);
+			Animation anim = new Animation("anim", prj);
+			prj.AddPlot(plot);
+			prj.AddAnimation(anim);
+			for (int i = 0; i < 3; i++)
+			{
+				DispersalRuleLandscapeDataPerm rule = new DispersalRuleLandscapeDataPerm(prj);
+				rule.SetLandscapeIndex(i);
+				info.GetRuleList(2).Add(rule);
+				plot.AddLayer(new PlotLayerLandscape(prj, i, 0));
+				anim.AddLayer(new PlotLayerPopulationStaticLocations("l" + i, i, -1, prj, Color.Black, 2));
+			}
+			info.GetRuleList(0).Add(new DispersalRulePopulationAttraction(prj));
 
 			prj.DeleteLandscape(1);
 			Assert.Equal(2, prj.NumLandscapes());
 			Assert.Equal("C", prj.GetLandscape(1).Name());
 			Assert.Equal(1, prj.GetLandscapeIndex("C"));
 			Assert.Null(prj.GetLandscape("B"));
+			// The rule and the layer on B go; those on C name it at its new index.
+			DispersalRuleList rules = info.GetRuleList(2);
+			Assert.Equal(2, rules.NumRules());
+			Assert.Equal(0, ((DispersalRuleMapped)rules.GetRule(0)).GetLandscapeIndex());
+			Assert.Equal(1, ((DispersalRuleMapped)rules.GetRule(1)).GetLandscapeIndex());
+			Assert.Equal(1, info.GetRuleList(0).NumRules());
+			Assert.Equal(2, plot.NumLayers());
+			Assert.Equal(1, ((PlotLayerLandscape)plot.GetLayer(1)).GetLandscapeIndex());
+			Assert.Equal(3, anim.NumLayers());
 
 			prj.DeletePopulation(0);
 			Assert.Equal(2, prj.NumPopulations());
@@ -237,6 +261,11 @@ namespace Spatial.Tests
 			Assert.Equal("C", prj.GetPopulation(1).Name());
 			Assert.Equal(-1, prj.GetPopulation(0).GetXYBasedOnPopulation());
 			Assert.Equal(0, prj.GetPopulation(1).GetXYBasedOnPopulation());
+			Assert.Equal(2, anim.NumLayers());
+			Assert.Equal("l1", anim.GetLayer(0).GetName());
+			Assert.Equal(0, anim.GetLayer(0).GetPopulationIndex());
+			Assert.Equal(1, anim.GetLayer(1).GetPopulationIndex());
+			Assert.Equal(2, plot.NumLayers());
 		}
 
 		[Fact]
@@ -274,6 +303,12 @@ namespace Spatial.Tests
 			Assert.True(pop.Initialized());
 			Assert.Equal(13, pop.GetBoundsX());
 			Assert.Equal(10, pop.GetBoundsY());
+			// History read afterwards from further files is covered too.
+			string older = Path.Combine(dir, "older.txt");
+			File.WriteAllText(older, "name;x;y\na;30;1\nb;0;20\n");
+			Assert.True(pop.AddHistoryText(new string[] { older }, 1, ";", null));
+			Assert.Equal(31, pop.GetBoundsX());
+			Assert.Equal(21, pop.GetBoundsY());
 		}
 
 		[Fact]
