@@ -227,6 +227,13 @@ namespace Spatial.Tests
 		}
 
 		[Fact]
+		public void SimulatorShow_WithNoProject_DoesNothing()
+		{
+			using (frmMain main = new frmMain())
+				TestUtil.Click(main, "btnOpenSimulator_Click");
+		}
+
+		[Fact]
 		public void J7_PictureLandscape_AddThenDeleteASubscape_UpdatesTheMainList()
 		{
 			string dir = TestUtil.NewTempDir();
@@ -274,13 +281,22 @@ namespace Spatial.Tests
 				frmLandscapeData frm = new frmLandscapeData();
 				TestUtil.Call(main, "AddLandscape", frm);
 				Assert.True(frm.GetLandscape().AddSubscape(TestUtil.WriteAsciiGrid(dir, "h.asc", new float[,] { { 1, 2 }, { 3, 4 } })));
+				Assert.True(frm.GetLandscape().AddSubscape(TestUtil.WriteAsciiGrid(dir, "g.asc", new float[,] { { 5, 6 }, { 7, 9 } })));
 				((LandscapeData)frm.GetLandscape()).SetGradientNoDataColor(Color.Black);
 				frm.Close();
 				TestUtil.Click(main, "fgLandscapes_DoubleClick");
 				frm = (frmLandscapeData)F<ArrayList>(main, "m_LandscapeForms")[0];
-				Assert.Equal("Value Range = 1 to 4", F<Label>(frm, "lblValRange").Text);
+				Assert.Equal("Value Range = 1 to 9", F<Label>(frm, "lblValRange").Text);
 				Assert.Equal(4f, Convert.ToSingle(F<C1FlexGrid>(frm, "fgData")[1, 1]));
 				Assert.Equal(Color.Black.ToArgb(), F<Button>(frm, "btnNoData").BackColor.ToArgb());
+
+				// Deleting a grid shows the range of those left, and "undefined" when none is.
+				F<ListView>(frm, "lvSubs").Items[0].Selected = true;
+				TestUtil.Click(frm, "btnSubscapeDel_Click");
+				Assert.Equal("Value Range = 5 to 9", F<Label>(frm, "lblValRange").Text);
+				F<ListView>(frm, "lvSubs").Items[0].Selected = true;
+				TestUtil.Click(frm, "btnSubscapeDel_Click");
+				Assert.Equal("Value Range = undefined", F<Label>(frm, "lblValRange").Text);
 			}
 		}
 
@@ -381,6 +397,12 @@ namespace Spatial.Tests
 				Assert.Equal(1.0, pop.GetAdditionalVarDynamicAmount(0));
 				pop.ApplyDynamicVars(); // what the simulator does on each step
 				Assert.Equal(3, pop.GetIndividual(0).GetAddlVar(0));
+
+				// Locations taken from Ref move individual 0 onto Ref's individual "1", and the grid shows it there.
+				pop.GetIndividual(0).SetAddlVar(0, 1);
+				F<RadioButton>(frm, "radioXYBasedOnPopulation").Checked = true;
+				Assert.Equal(7, pop.GetIndividual(0).GetX());
+				Assert.Equal("7", F<C1FlexGrid>(frm, "fgIndividuals")[1, 1]);
 			}
 		}
 

@@ -68,6 +68,19 @@ namespace Spatial.Tests
 		}
 
 		[Fact]
+		public void AddLayerDialog_OffersOnlyTheTypesThatHaveData()
+		{
+			frmAddPlotLayer empty = new frmAddPlotLayer(new SpatialProject("e", m_Dir, ""));
+			Assert.False(F<RadioButton>(empty, "radioPopulationStaticDensity").Enabled);
+			SpatialProject noHistory = new SpatialProject("h", m_Dir, "");
+			noHistory.AddPopulation(new SPopulation(noHistory, "p", new int[] { 1 }, new int[] { 1 }, 5, 5));
+			frmAddPlotLayer pops = new frmAddPlotLayer(noHistory);
+			Assert.True(F<RadioButton>(pops, "radioPopulationStaticDensity").Enabled);
+			Assert.False(F<RadioButton>(pops, "radioPopulationHistoryPieGraph").Enabled);
+			Assert.True(F<RadioButton>(new frmAddPlotLayer(m_Prj), "radioPopulationHistoryPieGraph").Enabled);
+		}
+
+		[Fact]
 		public void LandscapeDialog_OffersTheChosenLandscapesSubscapes_AndOKWritesThem()
 		{
 			PlotLayerLandscape layer = new PlotLayerLandscape(m_Prj, 0, 0);
