@@ -1171,13 +1171,13 @@ namespace Spatial
 					if(GetLandscapeForm(index)!=null)
 						GetLandscapeForm(index).Close();
 					m_Project.DeleteLandscape(index);
-					ClosePlotsAndAnimations();
 					fgLandscapes.Rows.Remove(index);
 					grpLandscapes.Text = "Landscapes (" + m_Project.NumLandscapes().ToString() + ")";
 					m_LandscapeForms.RemoveAt(index);
 					for(int i=0; i<m_LandscapeForms.Count; i++)
 						if(GetLandscapeForm(i)!=null)
 							GetLandscapeForm(i).SetIndex(i);
+					ClosePlotsAndAnimations();
 					// Keeps the selection at the same position where possible. If the last row was
 					// deleted, the selection moves to row 0. For example, deleting row 2 of 3
 					// leaves 2 rows and selects row 0.
