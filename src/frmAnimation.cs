@@ -533,12 +533,11 @@ namespace Spatial
 			for(int i = 0; i < m_Animation.NumLayers(); i++)
 			{
 				// check layers that need a BioPopulation
-				if(m_Animation.GetLayer(i).GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticDensity
-					|| m_Animation.GetLayer(i).GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticLocations)
+				if(m_Animation.GetLayer(i).GetPopulationIndex() >= 0)
 				{
 					// The last simulated step is a zero-based index, so a population that
-					// simulated 201 steps gives 200. Only static density and static location
-					// layers count; with none of them the result stays 0.
+					// simulated 201 steps gives 200. Landscape layers do not count; with only
+					// them the result stays 0.
 					int numTS = ((BioLib.Population)m_ProjectRef.GetPopulation(m_Animation.GetLayer(i).GetPopulationIndex())).NumTimeStepsSimulated() - 1;
 					if( numTS > max) max = numTS;
 				}

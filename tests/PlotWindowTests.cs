@@ -195,6 +195,19 @@ namespace Spatial.Tests
 		}
 
 		[Fact]
+		public void AnimationStopBox_FollowsHistoryLayersToo()
+		{
+			SpatialProject prj;
+			frmMain main = NewMain(out prj);
+			TestUtil.Click(main, "btnAnimAdd_Click");
+			frmAnimation frm = (frmAnimation)TestUtil.Field<ArrayList>(main, "m_AnimationForms")[0];
+			frm.GetAnimation().AddLayer(new PlotLayerPopulationHistoryLocations("h", 0, 0, 2, prj, Color.Black));
+			TestUtil.Call(frm, "SetMaxTimeStepText");
+			Assert.Equal("2", TestUtil.Field<TextBox>(frm, "txtTimeStepStop").Text);
+			main.Dispose();
+		}
+
+		[Fact]
 		public void J17_AnimationWindow_AddsHidesAndReordersLayers_AndRendersAnAvi()
 		{
 			SpatialProject prj;
