@@ -529,21 +529,7 @@ namespace Spatial
 		/// </summary>
 		private int GetMaxTimeSteps()
 		{
-			int max = 0;
-			for(int i = 0; i < m_Animation.NumLayers(); i++)
-			{
-				// check layers that need a BioPopulation
-				if(m_Animation.GetLayer(i).GetPopulationIndex() >= 0)
-				{
-					// The last simulated step is a zero-based index, so a population that
-					// simulated 201 steps gives 200. Landscape layers do not count; with only
-					// them the result stays 0.
-					int numTS = ((BioLib.Population)m_ProjectRef.GetPopulation(m_Animation.GetLayer(i).GetPopulationIndex())).NumTimeStepsSimulated() - 1;
-					if( numTS > max) max = numTS;
-				}
-			}
-
-			return max;
+			return m_Animation.GetTimeStepEnd();
 		}
 
 		private void SetMaxTimeStepText()
