@@ -635,20 +635,12 @@ namespace Spatial
 					layer = new SpatialEngine.PlotLayerPopulationStaticDensity("New Population Static Density Layer", 0, -1, m_ProjectRef, Color.FromKnownColor(KnownColor.Window), Color.Red, false, 10, 10, false);
 					boolRet = EditLayer(layer);
 				}
-				else if(form.GetPlotLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryLocations
-					|| form.GetPlotLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryPieGraph)
-				{
-					// History layers span every time step population 0 has simulated, as in frmPlot.
-					int lastTimeStep = Math.Max(0, ((BioLib.Population)m_ProjectRef.GetPopulation(0)).NumTimeStepsSimulated() - 1);
-					if(form.GetPlotLayerType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryLocations)
-						layer = new SpatialEngine.PlotLayerPopulationHistoryLocations("New Population History Locations Layer", 0, 0, lastTimeStep, m_ProjectRef, Color.Black);
-					else
-						layer = new SpatialEngine.PlotLayerPopulationHistoryPieGraph("New Population History Pie Graph Layer", 0, m_ProjectRef, 0, lastTimeStep, 20, null, null,
-							SpatialEngine.TitlePositions.TitlePositionsEnum.Top, this.Font, Color.Black, SpatialEngine.PlotLabelTypes.PlotLabelTypesEnum.Percent, this.Font, Color.Black);
-					boolRet = EditLayer(layer);
-				}
 				else
-				{ boolRet = false;}
+				{
+					// The history layers, with the plot window's defaults.
+					layer = frmPlot.NewLayer(m_ProjectRef, form.GetPlotLayerType(), this.Font);
+					boolRet = layer != null && EditLayer(layer);
+				}
 			
 				// A new layer joins the animation only when its edit dialog returned OK.
 				// Cancelling discards it.

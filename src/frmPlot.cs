@@ -269,23 +269,23 @@ namespace Spatial
 		/// <summary>
 		/// A layer of the given type with default settings, for its dialog to edit; null for a
 		/// type with no layer (ERROR). Population layers start on population 0, and history
-		/// layers span every time step it has simulated.
+		/// layers span every time step it has simulated. The animation window uses it too.
 		/// </summary>
-		private SpatialEngine.PlotLayer NewLayer(SpatialEngine.PlotTypes.PlotTypesEnum type)
+		internal static SpatialEngine.PlotLayer NewLayer(SpatialEngine.SpatialProject prj, SpatialEngine.PlotTypes.PlotTypesEnum type, Font font)
 		{
 			if(type == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypeLandscape)
-				return new SpatialEngine.PlotLayerLandscape(m_ProjectRef, 0, 0);
+				return new SpatialEngine.PlotLayerLandscape(prj, 0, 0);
 			if(type == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticLocations)
-				return new SpatialEngine.PlotLayerPopulationStaticLocations("New Population Static Locations Layer", 0, -1, m_ProjectRef, Color.Black, 2);
+				return new SpatialEngine.PlotLayerPopulationStaticLocations("New Population Static Locations Layer", 0, -1, prj, Color.Black, 2);
 			if(type == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticDensity)
-				return new SpatialEngine.PlotLayerPopulationStaticDensity("New Population Static Density Layer", 0, -1, m_ProjectRef, Color.FromKnownColor(KnownColor.Window), Color.Red, false, 10, 10, false);
+				return new SpatialEngine.PlotLayerPopulationStaticDensity("New Population Static Density Layer", 0, -1, prj, Color.FromKnownColor(KnownColor.Window), Color.Red, false, 10, 10, false);
 
-			int lastTimeStep = Math.Max(0, ((BioLib.Population)m_ProjectRef.GetPopulation(0)).NumTimeStepsSimulated() - 1);
+			int lastTimeStep = Math.Max(0, ((BioLib.Population)prj.GetPopulation(0)).NumTimeStepsSimulated() - 1);
 			if(type == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryLocations)
-				return new SpatialEngine.PlotLayerPopulationHistoryLocations("New Population History Locations Layer", 0, 0, lastTimeStep, m_ProjectRef, Color.Black);
+				return new SpatialEngine.PlotLayerPopulationHistoryLocations("New Population History Locations Layer", 0, 0, lastTimeStep, prj, Color.Black);
 			if(type == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryPieGraph)
-				return new SpatialEngine.PlotLayerPopulationHistoryPieGraph("New Population History Pie Graph Layer", 0, m_ProjectRef, 0, lastTimeStep, 20, null, null,
-					SpatialEngine.TitlePositions.TitlePositionsEnum.Top, this.Font, Color.Black, SpatialEngine.PlotLabelTypes.PlotLabelTypesEnum.Percent, this.Font, Color.Black);
+				return new SpatialEngine.PlotLayerPopulationHistoryPieGraph("New Population History Pie Graph Layer", 0, prj, 0, lastTimeStep, 20, null, null,
+					SpatialEngine.TitlePositions.TitlePositionsEnum.Top, font, Color.Black, SpatialEngine.PlotLabelTypes.PlotLabelTypesEnum.Percent, font, Color.Black);
 			return null;
 		}
 
@@ -379,7 +379,7 @@ namespace Spatial
 			frmAddPlotLayer form = new frmAddPlotLayer(m_ProjectRef);
 			if(form.ShowDialog(this) == DialogResult.OK)
 			{
-				SpatialEngine.PlotLayer layer = NewLayer(form.GetPlotLayerType());
+				SpatialEngine.PlotLayer layer = NewLayer(m_ProjectRef, form.GetPlotLayerType(), this.Font);
 				if(layer != null && EditLayer(layer))
 					AddLayer(layer);
 			}

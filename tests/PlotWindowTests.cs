@@ -52,7 +52,7 @@ namespace Spatial.Tests
 		/// <summary>A new layer of the type from the plot window, edited by the dialog it picks.</summary>
 		private static PlotLayer NewLayer(frmPlot frm, PlotTypes.PlotTypesEnum type, out Form dialog)
 		{
-			PlotLayer layer = (PlotLayer)TestUtil.Call(frm, "NewLayer", type);
+			PlotLayer layer = (PlotLayer)TestUtil.Call(frm, "NewLayer", TestUtil.Field<SpatialProject>(frm, "m_ProjectRef"), type, frm.Font);
 			dialog = (Form)TestUtil.Call(frm, "GetLayerForm", layer);
 			return layer;
 		}
@@ -146,7 +146,7 @@ namespace Spatial.Tests
 				Assert.IsType((Type)cases[i, 2], dialog);
 				dialog.Dispose();
 			}
-			Assert.Null(TestUtil.Call(frm, "NewLayer", PlotTypes.PlotTypesEnum.ERROR));
+			Assert.Null(TestUtil.Call(frm, "NewLayer", prj, PlotTypes.PlotTypesEnum.ERROR, frm.Font));
 
 			// History layers start spanning every simulated step of population 0 (steps 0 to 2).
 			Form d;
