@@ -117,6 +117,8 @@ namespace SpatialEngine
 
 		public int GetLandscapeIndex() { return m_LandscapeIndex; }
 		public void SetLandscapeIndex(int index) { m_LandscapeIndex = index; }
+		/// <summary>Called when a landscape is deleted: false when the rule reads it, else its index follows.</summary>
+		internal bool LandscapeDeleted(int index) { return SpatialProject.FollowDelete(ref m_LandscapeIndex, index); }
 		public bool GetUseValsDirectly() { return m_UseValsDirectly; }
 		public void SetUseValsDirectly(bool direct) { m_UseValsDirectly = direct; }
 		public float GetRangeSourceMin() { return m_SourceMin; }

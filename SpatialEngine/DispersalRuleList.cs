@@ -102,12 +102,8 @@ namespace SpatialEngine
 		internal void LandscapeDeleted(int index)
 		{
 			for (int i = m_Rules.Count - 1; i >= 0; i--)
-			{
-				DispersalRuleMapped r = m_Rules[i] as DispersalRuleMapped;
-				if (r == null || r.GetLandscapeIndex() < index) continue;
-				if (r.GetLandscapeIndex() == index) m_Rules.RemoveAt(i);
-				else r.SetLandscapeIndex(r.GetLandscapeIndex() - 1);
-			}
+				if (m_Rules[i] is DispersalRuleMapped && !((DispersalRuleMapped)m_Rules[i]).LandscapeDeleted(index))
+					m_Rules.RemoveAt(i);
 		}
 
 		/// <summary>

@@ -51,14 +51,6 @@ namespace SpatialEngine
 		/// </summary>
 		internal virtual bool ItemDeleted(bool landscape, int index) { return true; }
 
-		/// <summary>ItemDeleted for one index: false when it names the deleted item, else it moves down past it.</summary>
-		internal static bool FollowDelete(ref int own, int index)
-		{
-			if (own == index) return false;
-			if (own > index) own--;
-			return true;
-		}
-
 		/// <summary>
 		/// Draws the layer onto a width x height picture of the view: the visible part of the plot as
 		/// fractions of it ((0, 0, 1, 1) is the whole plot; it may extend past 0..1). frameTimeStep
@@ -290,7 +282,7 @@ namespace SpatialEngine
 
 		public override int GetPopulationIndex() { return m_PopIndex; }
 		public void SetPopulationIndex(int index) { m_PopIndex = index; }
-		internal override bool ItemDeleted(bool landscape, int index) { return landscape || FollowDelete(ref m_PopIndex, index); }
+		internal override bool ItemDeleted(bool landscape, int index) { return landscape || SpatialProject.FollowDelete(ref m_PopIndex, index); }
 
 		public bool UsingColorCriteria() { return m_ColorCriteria != null; }
 		public void SetNotUsingColorCriteria()

@@ -27,7 +27,7 @@ namespace SpatialEngine
 		public override PlotTypes.PlotTypesEnum GetPlotType() { return PlotTypes.PlotTypesEnum.ePlotTypeLandscape; }
 		public int GetLandscapeIndex() { return m_LandscapeIndex; }
 		public void SetLandscapeIndex(int index) { m_LandscapeIndex = index; }
-		internal override bool ItemDeleted(bool landscape, int index) { return !landscape || FollowDelete(ref m_LandscapeIndex, index); }
+		internal override bool ItemDeleted(bool landscape, int index) { return !landscape || SpatialProject.FollowDelete(ref m_LandscapeIndex, index); }
 		public int GetSubscapeIndex() { return m_SubscapeIndex; }
 		public void SetSubscapeIndex(int index) { m_SubscapeIndex = index; }
 

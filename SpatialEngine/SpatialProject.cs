@@ -178,6 +178,14 @@ namespace SpatialEngine
 			LayersItemDeleted(false, index);
 		}
 
+		/// <summary>An index of an item after a delete: false when it names the deleted item, else it moves down past it.</summary>
+		internal static bool FollowDelete(ref int own, int index)
+		{
+			if (own == index) return false;
+			if (own > index) own--;
+			return true;
+		}
+
 		/// <summary>The layers drawn from the deleted landscape (or population) go; the others keep naming the same one.</summary>
 		private void LayersItemDeleted(bool landscape, int index)
 		{
