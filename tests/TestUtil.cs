@@ -4,6 +4,9 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 
+// Mono's WinForms is not safe for forms built on several threads at once, so the classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Spatial.Tests
 {
 	/// <summary>Files the tests work on, written into a new folder under the system's temp folder.</summary>
