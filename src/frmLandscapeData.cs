@@ -472,8 +472,7 @@ namespace Spatial
                 btnDefaultColor.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientMaxColor();
                 btnNoData.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientNoDataColor();
 				
-				lblValRange.Text = "Value Range = " + ((SpatialEngine.LandscapeData)m_Landscape).GetMinVal().ToString() + " to " +
-					((SpatialEngine.LandscapeData)m_Landscape).GetMaxVal().ToString();
+				ShowValueRange();
 				
 				for(int i = 0; i < m_Landscape.GetNumSubscapes(); i++) 
 				{
@@ -515,6 +514,15 @@ namespace Spatial
 			}
 		}
 
+		/// <summary>
+		/// Shows the value range over all the grids, "undefined" when there is none.
+		/// </summary>
+		private void ShowValueRange()
+		{
+			lblValRange.Text = m_Landscape.GetNumSubscapes() == 0 ? "Value Range = undefined" : "Value Range = " +
+				((SpatialEngine.LandscapeData)m_Landscape).GetMinVal().ToString() + " to " + ((SpatialEngine.LandscapeData)m_Landscape).GetMaxVal().ToString();
+		}
+
         /// <summary>
         /// Lets the user pick an ASCII data file and adds it as a new subscape.
         /// </summary>
@@ -536,8 +544,7 @@ namespace Spatial
                 // one more layer.
                 btnColorMin.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientMinColor();
                 btnDefaultColor.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientMaxColor();
-				lblValRange.Text = "Value Range = " + ((SpatialEngine.LandscapeData)m_Landscape).GetMinVal().ToString() + " to " +
-					((SpatialEngine.LandscapeData)m_Landscape).GetMaxVal().ToString();
+				ShowValueRange();
 				dlgOpen.Dispose();
 				return true;
 			}
@@ -645,8 +652,7 @@ namespace Spatial
 					// then its image. Each image after it moves down one slot.
 					int index = lvSubs.SelectedIndices[0];
 					DeleteSubscape(index);
-					lblValRange.Text = m_Landscape.GetNumSubscapes() == 0 ? "Value Range = undefined" : "Value Range = " +
-						((SpatialEngine.LandscapeData)m_Landscape).GetMinVal().ToString() + " to " + ((SpatialEngine.LandscapeData)m_Landscape).GetMaxVal().ToString();
+					ShowValueRange();
 					lvSubs.Items[index].Remove();
 					imageList1.Images.RemoveAt(index);
 					// After the removal, the items from index onward must point at the image one
