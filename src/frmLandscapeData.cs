@@ -265,6 +265,7 @@ namespace Spatial
 			this.lvSubs.AutoArrange = false;
 			this.lvSubs.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
 																					  this.columnHeader1});
+			this.lvSubs.FullRowSelect = true;
 			this.lvSubs.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.None;
 			this.lvSubs.LabelWrap = false;
 			this.lvSubs.LargeImageList = this.imageList1;
