@@ -707,7 +707,7 @@ namespace Spatial
 			int height = System.Convert.ToInt32(this.txtHeight.Text);
 			long endTimeSteps = this.GetMaxTimeSteps();
 
-			if(System.Convert.ToInt32(this.txtTimeStepStop.Text) > endTimeSteps && System.Convert.ToInt32(this.txtTimeStepStop.Text) > System.Convert.ToInt32(this.txtTimeStepStart.Text))
+			if(System.Convert.ToInt32(this.txtTimeStepStop.Text) > endTimeSteps || System.Convert.ToInt32(this.txtTimeStepStop.Text) < System.Convert.ToInt32(this.txtTimeStepStart.Text))
 			{
 				MessageBox.Show(this, "Please check the time step to begin and end the animation.");
 			}

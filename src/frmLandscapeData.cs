@@ -465,16 +465,14 @@ namespace Spatial
 		{
 			txtName.Text= m_Landscape.Name();
             this.Text = m_Landscape.Name();
-			// Gradient colours, the value range and the list are only read when at least one
-			// subscape exists.
+			// Gradient colours and the value range are read even when there is no subscape yet;
+			// the list is only filled when at least one exists.
+            btnColorMin.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientMinColor();
+            btnDefaultColor.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientMaxColor();
+            btnNoData.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientNoDataColor();
+			ShowValueRange();
 			if(m_Landscape.GetNumSubscapes() > 0)
 			{
-                btnColorMin.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientMinColor();
-                btnDefaultColor.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientMaxColor();
-                btnNoData.BackColor = ((SpatialEngine.LandscapeData)m_Landscape).GetGradientNoDataColor();
-				
-				ShowValueRange();
-				
 				for(int i = 0; i < m_Landscape.GetNumSubscapes(); i++) 
 				{
 					// The picture index passed is the current image count, so image i always
@@ -598,13 +596,17 @@ namespace Spatial
 				else if(tabDisplay.SelectedTab.Equals(tabPagePicture))
 				{
 					bmpTemp = m_Landscape.GetSubscapePicture(index, picMain.Width, picMain.Height);
-					// FromHbitmap builds a new Image from the GDI handle, so the source bitmap can
-					// be disposed right after.
-					picMain.Image = System.Drawing.Image.FromHbitmap(bmpTemp.GetHbitmap());
+					// The picture box gets its own copy, so the source bitmap can be disposed right
+					// after; the copy it showed before is released.
+					if (picMain.Image != null)
+						picMain.Image.Dispose();
+					picMain.Image = new System.Drawing.Bitmap(bmpTemp);
 					bmpTemp.Dispose();
 				}
 			}
 			else {
+				if (picMain.Image != null)
+					picMain.Image.Dispose();
                 picMain.Image = null;
 				fgData.Rows.Count = 0;
 				fgData.Cols.Count = 0;

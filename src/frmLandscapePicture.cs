@@ -394,13 +394,14 @@ namespace Spatial
 		protected override void ShowSubscape(int index)
 		{
 			// Any index outside the subscape range, including the -1 sent when nothing is
-			// selected, clears the preview.
+			// selected, clears the preview. The picture shown before is released either way.
+			if (picMain.Image != null)
+				picMain.Image.Dispose();
 			if ((index >= 0) && (index < m_Landscape.GetNumSubscapes()))
             {
                 Bitmap tmp = m_Landscape.GetSubscapePicture(index, picMain.Width, picMain.Height);
-                // The engine bitmap is copied through a GDI handle, so the picture box shows its
-                // own copy.
-                picMain.Image = Bitmap.FromHbitmap(tmp.GetHbitmap());
+                // The engine draws a new bitmap on each call, and the picture box keeps it.
+                picMain.Image = tmp;
             }
             else
                 picMain.Image = null;

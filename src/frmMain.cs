@@ -930,9 +930,10 @@ namespace Spatial
 		}
 
 		/// <summary>
-		/// Returns false only when the user picks Cancel, and callers then abort the new, open or
-		/// close action. Yes saves before returning true. No returns true without saving. With no
-		/// project loaded it asks nothing and returns true.
+		/// Returns false when the user picks Cancel, and callers then abort the new, open or
+		/// close action. Yes saves before returning true, or returns false when a never-saved
+		/// project still has no file (its Save As was cancelled or failed). No returns true without
+		/// saving. With no project loaded it asks nothing and returns true.
 		/// </summary>
 		private bool CheckSave()
 		{
@@ -942,7 +943,11 @@ namespace Spatial
 				if(result==DialogResult.Cancel)
 					return false;
 				if(result==DialogResult.Yes)
+				{
 					menuFileSave_Click(this, new EventArgs());
+					if(m_Project.GetSaveName().Equals(string.Empty))
+						return false;
+				}
 			}
 			return true;
 		}
