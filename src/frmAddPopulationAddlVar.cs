@@ -393,9 +393,8 @@ namespace Spatial
 
 		private void btnValueDelete_Click(object sender, System.EventArgs e)
 		{
-			// Row 1 is the first data row, so it can never be deleted. When the grid has no data
-			// rows, the cursor row is not 1 and RemoveItem is still called.
-			if(fgVals.Row != 1)
+			// Only a data row is removed; the cursor row is -1 when the grid has none.
+			if(fgVals.Row >= fgVals.Rows.Fixed)
 				fgVals.RemoveItem(fgVals.Row);
 		}
 

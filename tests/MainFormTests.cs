@@ -407,6 +407,26 @@ namespace Spatial.Tests
 		}
 
 		[Fact]
+		public void AddVar_DelRemovesTheCurrentValueRow_TheFirstOneIncluded()
+		{
+			frmAddPopulationAddlVar dlg = new frmAddPopulationAddlVar();
+			F<RadioButton>(dlg, "radioRandomFrom").Checked = true;
+			C1FlexGrid vals = F<C1FlexGrid>(dlg, "fgVals");
+			foreach (string v in new[] { "a", "b" })
+			{
+				TestUtil.Click(dlg, "btnValueAdd_Click");
+				vals[vals.Rows.Count - 1, 0] = v;
+				vals[vals.Rows.Count - 1, 1] = "0.5";
+			}
+			vals.Row = 1;
+			TestUtil.Click(dlg, "btnValueDelete_Click");
+			object[] seeds = null;
+			double[] probs = null;
+			dlg.GetSeedValues(ref seeds, ref probs);
+			Assert.Equal(new object[] { "b" }, seeds);
+		}
+
+		[Fact]
 		public void J12_PopulationWindows_OpenOncePerRow_AndClosingFreesOnlyTheirSlot()
 		{
 			// Del itself first asks Yes/No in a message box, which a test cannot answer.
