@@ -397,7 +397,7 @@ namespace Spatial
 			string firstFile;
 			bool haspop;
 			string[] filenames;
-			int i;
+			int i, numLines;
 
 			// Only the caption row remains, so no files are chosen.
 			if (this.fgFiles.Rows.Count == 1)
@@ -411,6 +411,12 @@ namespace Spatial
 			if (! System.IO.File.Exists(firstFile))
 			{
 				MessageBox.Show(this, "Cannot find the file " + firstFile);
+				return;
+			}
+			// The number of header lines to skip in each text file must be a whole number.
+			if (this.radioText.Checked && !int.TryParse(this.txtNumLines.Text, out numLines))
+			{
+				MessageBox.Show(this, "Please enter a whole number of header lines.");
 				return;
 			}
 			// First load the last file in the list into a population.

@@ -96,6 +96,32 @@ namespace Spatial.Tests
 			for (int i = 0; i < grid.Rows.Count; i++) grid.Rows[i].Selected = Array.IndexOf(rows, i) >= 0;
 		}
 
+		/// <summary>
+		/// Runs the handler and presses OK on the message box it shows (Mono's is a Form); returns
+		/// its text, or null when none was shown.
+		/// </summary>
+		private static string Answering(Action handler)
+		{
+			string text = null;
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 50;
+				timer.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f.GetType().Name == "MessageBoxForm")
+						{
+							text = F<string>(f, "msgbox_text");
+							f.Close();
+							return;
+						}
+				};
+				timer.Start();
+				handler();
+			}
+			return text;
+		}
+
 		[Fact]
 		public void J1_MainWindow_IsAnMdiContainerThatAsksForNewOrOpenOnFirstActivation()
 		{
@@ -354,6 +380,11 @@ namespace Spatial.Tests
 				files.SetSelected(0, true);
 				files.SetSelected(1, true);
 				TestUtil.Click(hist, "btnAdd_Click");
+				// A header count that is not a whole number is refused with a message, and the dialog stays open.
+				F<TextBox>(hist, "txtNumLines").Text = "";
+				Assert.Equal("Please enter a whole number of header lines.", Answering(() => TestUtil.Click(hist, "cmdOK_Click")));
+				Assert.Equal(DialogResult.None, hist.DialogResult);
+				F<TextBox>(hist, "txtNumLines").Text = "0";
 				TestUtil.Click(hist, "cmdOK_Click");
 				Assert.Equal(DialogResult.OK, hist.DialogResult);
 				TestUtil.Call(main, "AddPopulation", hist.GetPopulation());
