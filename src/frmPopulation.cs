@@ -655,14 +655,32 @@ namespace Spatial
 
         private void txtMaxWidth_Validated(object sender, System.EventArgs e)
         {
-            // The text is converted without a check, so only a whole number is a valid width.
-            m_Population.SetBoundsX(Convert.ToInt32(txtMaxWidth.Text));
+            // Only a whole number is a valid width. Other text is refused with a message, and the
+            // stored width is shown again.
+            try
+            {
+                m_Population.SetBoundsX(Convert.ToInt32(txtMaxWidth.Text));
+            }
+            catch
+            {
+                MessageBox.Show(this, "Please enter a whole number.");
+                txtMaxWidth.Text = m_Population.GetBoundsX().ToString();
+            }
         }
 
         private void txtHeight_Validated(object sender, System.EventArgs e)
         {
-            // The text is converted without a check, so only a whole number is a valid height.
-            m_Population.SetBoundsY(Convert.ToInt32(txtHeight.Text));
+            // Only a whole number is a valid height. Other text is refused with a message, and the
+            // stored height is shown again.
+            try
+            {
+                m_Population.SetBoundsY(Convert.ToInt32(txtHeight.Text));
+            }
+            catch
+            {
+                MessageBox.Show(this, "Please enter a whole number.");
+                txtHeight.Text = m_Population.GetBoundsY().ToString();
+            }
         }
 
         private void txtHeight_TextChanged(object sender, System.EventArgs e)

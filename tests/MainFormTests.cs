@@ -419,6 +419,14 @@ namespace Spatial.Tests
 				F<TextBox>(frm, "txtMaxWidth").Text = "40";
 				TestUtil.Click(frm, "txtMaxWidth_Validated");
 				Assert.Equal(40, pop.GetBoundsX());
+				// Text that is not a whole number is refused with a message, and the stored bounds shown again.
+				F<TextBox>(frm, "txtMaxWidth").Text = "wide";
+				Assert.Equal("Please enter a whole number.", Answering(() => TestUtil.Click(frm, "txtMaxWidth_Validated")));
+				Assert.Equal(40, pop.GetBoundsX());
+				Assert.Equal("40", F<TextBox>(frm, "txtMaxWidth").Text);
+				F<TextBox>(frm, "txtHeight").Text = "";
+				Assert.Equal("Please enter a whole number.", Answering(() => TestUtil.Click(frm, "txtHeight_Validated")));
+				Assert.Equal("10", F<TextBox>(frm, "txtHeight").Text);
 
 				frmDynamicVar dyn = new frmDynamicVar(prj, pop, 0);
 				Assert.Equal("Age", F<ComboBox>(dyn, "cboVar").SelectedItem);
