@@ -533,7 +533,7 @@ namespace Spatial
             else lblTimeSteps.Text = "Not yet simulated.";
 
             //individual info
-            fgIndividuals.Rows.Count = Convert.ToInt16(m_Population.NumIndividuals()) + 1;
+            fgIndividuals.Rows.Count = Convert.ToInt32(m_Population.NumIndividuals()) + 1;
             // There are three fixed columns, Name, X and Y, followed by one column per additional
             // variable.
             fgIndividuals.Cols.Count = 3 + m_Population.NumAdditionalVars();
