@@ -96,6 +96,32 @@ namespace Spatial.Tests
 			for (int i = 0; i < grid.Rows.Count; i++) grid.Rows[i].Selected = Array.IndexOf(rows, i) >= 0;
 		}
 
+		/// <summary>
+		/// Runs the handler and presses OK on the message box it shows (Mono's is a Form); returns
+		/// its text, or null when none was shown.
+		/// </summary>
+		private static string Answering(Action handler)
+		{
+			string text = null;
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 50;
+				timer.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f.GetType().Name == "MessageBoxForm")
+						{
+							text = F<string>(f, "msgbox_text");
+							f.Close();
+							return;
+						}
+				};
+				timer.Start();
+				handler();
+			}
+			return text;
+		}
+
 		[Fact]
 		public void J1_MainWindow_IsAnMdiContainerThatAsksForNewOrOpenOnFirstActivation()
 		{
@@ -354,6 +380,11 @@ namespace Spatial.Tests
 				files.SetSelected(0, true);
 				files.SetSelected(1, true);
 				TestUtil.Click(hist, "btnAdd_Click");
+				// A header count that is not a whole number is refused with a message, and the dialog stays open.
+				F<TextBox>(hist, "txtNumLines").Text = "";
+				Assert.Equal("Please enter a whole number of header lines.", Answering(() => TestUtil.Click(hist, "cmdOK_Click")));
+				Assert.Equal(DialogResult.None, hist.DialogResult);
+				F<TextBox>(hist, "txtNumLines").Text = "0";
 				TestUtil.Click(hist, "cmdOK_Click");
 				Assert.Equal(DialogResult.OK, hist.DialogResult);
 				TestUtil.Call(main, "AddPopulation", hist.GetPopulation());
@@ -388,6 +419,14 @@ namespace Spatial.Tests
 				F<TextBox>(frm, "txtMaxWidth").Text = "40";
 				TestUtil.Click(frm, "txtMaxWidth_Validated");
 				Assert.Equal(40, pop.GetBoundsX());
+				// Text that is not a whole number is refused with a message, and the stored bounds shown again.
+				F<TextBox>(frm, "txtMaxWidth").Text = "wide";
+				Assert.Equal("Please enter a whole number.", Answering(() => TestUtil.Click(frm, "txtMaxWidth_Validated")));
+				Assert.Equal(40, pop.GetBoundsX());
+				Assert.Equal("40", F<TextBox>(frm, "txtMaxWidth").Text);
+				F<TextBox>(frm, "txtHeight").Text = "";
+				Assert.Equal("Please enter a whole number.", Answering(() => TestUtil.Click(frm, "txtHeight_Validated")));
+				Assert.Equal("10", F<TextBox>(frm, "txtHeight").Text);
 
 				frmDynamicVar dyn = new frmDynamicVar(prj, pop, 0);
 				Assert.Equal("Age", F<ComboBox>(dyn, "cboVar").SelectedItem);
@@ -404,6 +443,26 @@ namespace Spatial.Tests
 				Assert.Equal(7, pop.GetIndividual(0).GetX());
 				Assert.Equal("7", F<C1FlexGrid>(frm, "fgIndividuals")[1, 1]);
 			}
+		}
+
+		[Fact]
+		public void AddVar_DelRemovesTheCurrentValueRow_TheFirstOneIncluded()
+		{
+			frmAddPopulationAddlVar dlg = new frmAddPopulationAddlVar();
+			F<RadioButton>(dlg, "radioRandomFrom").Checked = true;
+			C1FlexGrid vals = F<C1FlexGrid>(dlg, "fgVals");
+			foreach (string v in new[] { "a", "b" })
+			{
+				TestUtil.Click(dlg, "btnValueAdd_Click");
+				vals[vals.Rows.Count - 1, 0] = v;
+				vals[vals.Rows.Count - 1, 1] = "0.5";
+			}
+			vals.Row = 1;
+			TestUtil.Click(dlg, "btnValueDelete_Click");
+			object[] seeds = null;
+			double[] probs = null;
+			dlg.GetSeedValues(ref seeds, ref probs);
+			Assert.Equal(new object[] { "b" }, seeds);
 		}
 
 		[Fact]
