@@ -96,32 +96,6 @@ namespace Spatial.Tests
 			for (int i = 0; i < grid.Rows.Count; i++) grid.Rows[i].Selected = Array.IndexOf(rows, i) >= 0;
 		}
 
-		/// <summary>
-		/// Runs the handler and presses OK on the message box it shows (Mono's is a Form); returns
-		/// its text, or null when none was shown.
-		/// </summary>
-		private static string Answering(Action handler)
-		{
-			string text = null;
-			using (Timer timer = new Timer())
-			{
-				timer.Interval = 50;
-				timer.Tick += delegate
-				{
-					foreach (Form f in Application.OpenForms)
-						if (f.GetType().Name == "MessageBoxForm")
-						{
-							text = F<string>(f, "msgbox_text");
-							f.Close();
-							return;
-						}
-				};
-				timer.Start();
-				handler();
-			}
-			return text;
-		}
-
 		[Fact]
 		public void J1_MainWindow_IsAnMdiContainerThatAsksForNewOrOpenOnFirstActivation()
 		{
@@ -161,6 +135,10 @@ namespace Spatial.Tests
 			{
 				TakeIntro(main, NewIntro("Valley", dir));
 				Assert.Equal(string.Empty, main.Project().GetSaveName()); // Save would go to Save As
+				// Answering Yes to the save question and cancelling Save As keeps the unsaved project.
+				bool goOn = true;
+				TestUtil.Answering(() => goOn = (bool)TestUtil.Call(main, "CheckSave"), "Yes", "Cancel");
+				Assert.False(goOn);
 				Assert.True(main.Project().Save(file)); // what Save As does with the chosen file
 				AddSeeded(main, "5", "10", "10");
 				TestUtil.Click(main, "menuFileSave_Click");
@@ -286,6 +264,11 @@ namespace Spatial.Tests
 				TestUtil.Click(main, "btnLandscapesOpen_Click");
 				frm = (frmLandscapePicture)F<ArrayList>(main, "m_LandscapeForms")[0];
 				Assert.Equal(2, F<ListView>(frm, "lvSubs").Items.Count);
+				// Showing another subscape releases the picture shown before.
+				TestUtil.Call(frm, "ShowSubscape", 1);
+				Image shown = F<PictureBox>(frm, "picMain").Image;
+				TestUtil.Call(frm, "ShowSubscape", 0);
+				Assert.Throws<ArgumentException>(() => shown.Width);
 				F<ListView>(frm, "lvSubs").Items[0].Selected = true;
 				TestUtil.Click(frm, "btnSubscapeDel_Click");
 				Assert.Equal(1, main.Project().GetLandscape(0).GetNumSubscapes());
@@ -315,6 +298,11 @@ namespace Spatial.Tests
 				Assert.Equal("Value Range = 1 to 9", F<Label>(frm, "lblValRange").Text);
 				Assert.Equal(4f, Convert.ToSingle(F<C1FlexGrid>(frm, "fgData")[1, 1]));
 				Assert.Equal(Color.Black.ToArgb(), F<Button>(frm, "btnNoData").BackColor.ToArgb());
+				F<TabControl>(frm, "tabDisplay").SelectedTab = F<TabPage>(frm, "tabPagePicture");
+				TestUtil.Call(frm, "ShowSubscape", 1);
+				Image shown = F<PictureBox>(frm, "picMain").Image;
+				TestUtil.Call(frm, "ShowSubscape", 0);
+				Assert.Throws<ArgumentException>(() => shown.Width);
 
 				// Deleting a grid shows the range of those left, and "undefined" when none is.
 				F<ListView>(frm, "lvSubs").Items[0].Selected = true;
@@ -382,7 +370,7 @@ namespace Spatial.Tests
 				TestUtil.Click(hist, "btnAdd_Click");
 				// A header count that is not a whole number is refused with a message, and the dialog stays open.
 				F<TextBox>(hist, "txtNumLines").Text = "";
-				Assert.Equal("Please enter a whole number of header lines.", Answering(() => TestUtil.Click(hist, "cmdOK_Click")));
+				Assert.Equal("Please enter a whole number of header lines.", TestUtil.Answering(() => TestUtil.Click(hist, "cmdOK_Click")));
 				Assert.Equal(DialogResult.None, hist.DialogResult);
 				F<TextBox>(hist, "txtNumLines").Text = "0";
 				TestUtil.Click(hist, "cmdOK_Click");
@@ -421,11 +409,11 @@ namespace Spatial.Tests
 				Assert.Equal(40, pop.GetBoundsX());
 				// Text that is not a whole number is refused with a message, and the stored bounds shown again.
 				F<TextBox>(frm, "txtMaxWidth").Text = "wide";
-				Assert.Equal("Please enter a whole number.", Answering(() => TestUtil.Click(frm, "txtMaxWidth_Validated")));
+				Assert.Equal("Please enter a whole number.", TestUtil.Answering(() => TestUtil.Click(frm, "txtMaxWidth_Validated")));
 				Assert.Equal(40, pop.GetBoundsX());
 				Assert.Equal("40", F<TextBox>(frm, "txtMaxWidth").Text);
 				F<TextBox>(frm, "txtHeight").Text = "";
-				Assert.Equal("Please enter a whole number.", Answering(() => TestUtil.Click(frm, "txtHeight_Validated")));
+				Assert.Equal("Please enter a whole number.", TestUtil.Answering(() => TestUtil.Click(frm, "txtHeight_Validated")));
 				Assert.Equal("10", F<TextBox>(frm, "txtHeight").Text);
 
 				frmDynamicVar dyn = new frmDynamicVar(prj, pop, 0);

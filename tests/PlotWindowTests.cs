@@ -244,6 +244,15 @@ namespace Spatial.Tests
 			Assert.False(anim.GetLayerDrawn(0));
 			Assert.True(anim.GetLayerDrawn(1));
 
+			// Play refuses a stop step below the start step; a valid range goes on to its Save dialog.
+			TextBox start = TestUtil.Field<TextBox>(frm, "txtTimeStepStart"), stop = TestUtil.Field<TextBox>(frm, "txtTimeStepStop");
+			start.Text = "2";
+			stop.Text = "1";
+			Assert.Equal("Please check the time step to begin and end the animation.", TestUtil.Answering(() => TestUtil.Click(frm, "btnPlay_Click")));
+			start.Text = "0";
+			stop.Text = "2";
+			Assert.Null(TestUtil.Answering(() => TestUtil.Click(frm, "btnPlay_Click"), "Cancel"));
+
 			// Build, as btnPlay does after its Save dialog, with the form's values.
 			TestUtil.Field<TextBox>(frm, "txtWidth").Text = "16";
 			TestUtil.Field<TextBox>(frm, "txtHeight").Text = "8";

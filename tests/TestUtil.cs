@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 
 // Mono's WinForms is not safe for forms built on several threads at once, so the classes run one after another.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -62,6 +63,46 @@ namespace Spatial.Tests
 						try { return m.Invoke(o, args); }
 						catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 			throw new MissingMethodException(o.GetType().Name, name);
+		}
+
+		/// <summary>
+		/// Runs the handler and answers each modal window it opens (Mono's message boxes and file
+		/// dialogs are Forms) with the next of the given buttons, or closes it when none is left;
+		/// returns the text of the last message box shown, or null when none was.
+		/// </summary>
+		public static string Answering(Action handler, params string[] buttons)
+		{
+			string text = null;
+			int next = 0;
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 50;
+				timer.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f.Modal)
+						{
+							if (f.GetType().Name == "MessageBoxForm")
+								text = Field<string>(f, "msgbox_text");
+							Button b = next < buttons.Length ? FindButton(f, buttons[next++]) : null;
+							if (b != null) b.PerformClick(); else f.Close();
+							return;
+						}
+				};
+				timer.Start();
+				handler();
+			}
+			return text;
+		}
+
+		private static Button FindButton(Control c, string text)
+		{
+			foreach (Control k in c.Controls)
+			{
+				Button b = k as Button != null && k.Text.Replace("&", "") == text ? (Button)k : FindButton(k, text);
+				if (b != null) return b;
+			}
+			return null;
 		}
 
 		/// <summary>Runs an event handler such as btnOK_Click with an empty EventArgs.</summary>
