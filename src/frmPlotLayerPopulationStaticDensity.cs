@@ -261,9 +261,9 @@ namespace Spatial
             }
             else
             {
-                var crit = new frmCriteria(m_PrjRef.GetPopulation(m_PopIndex), vsColor[e.Row, 1].ToString());
+                var crit = new frmCriteria(m_PrjRef.GetPopulation(m_PopIndex), vsColor[e.Row, 2].ToString());
                 if (crit.ShowDialog(this) == DialogResult.OK)
-                    vsColor[e.Row, 1] = crit.GetCriteria();
+                    vsColor[e.Row, 2] = crit.GetCriteria();
                 crit.Dispose();
             }
         }

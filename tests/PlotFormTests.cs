@@ -67,6 +67,30 @@ namespace Spatial.Tests
 			return list;
 		}
 
+		/// <summary>
+		/// Runs the handler, which opens a modal dialog of type T; a timer answers that dialog once it
+		/// is shown.
+		/// </summary>
+		private static void Answer<T>(Action handler, Action<T> answer) where T : Form
+		{
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 50;
+				timer.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f is T && f.Visible)
+						{
+							timer.Stop();
+							answer((T)f);
+							return;
+						}
+				};
+				timer.Start();
+				handler();
+			}
+		}
+
 		[Fact]
 		public void AddLayerDialog_OffersOnlyTheTypesThatHaveData()
 		{
@@ -267,6 +291,32 @@ namespace Spatial.Tests
 			Assert.Equal(7, layer.GetColorCriteriaNumIndividuals(0));
 			Assert.Equal(Color.Blue.ToArgb(), layer.GetGradientMaxColor().ToArgb());
 			Assert.Equal(Color.White.ToArgb(), layer.GetGradientMinColor().ToArgb());
+		}
+
+		[Fact]
+		public void DensityDialog_CriteriaButtonEditsTheRowsCriterion()
+		{
+			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			layer.SetColorCriteria(new Color[] { Color.Red }, new int[] { 3 }, Criteria("X < 5"));
+			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
+			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
+			string seeded = null;
+			Answer<frmCriteria>(() => TestUtil.Call(form, "vsColor_CellButtonClick", grid, new RowColEventArgs(1, 2)), crit =>
+			{
+				seeded = F<ComboBox>(crit, "cboVariable").Text + " " + F<TextBox>(crit, "txtValue").Text;
+				F<ComboBox>(crit, "cboVariable").Text = "X";
+				F<ComboBox>(crit, "cboOperator").Text = ">=";
+				F<TextBox>(crit, "txtValue").Text = "2";
+				TestUtil.Click(crit, "cmdOK_Click");
+			});
+
+			Assert.Equal("X 5", seeded);
+			Assert.Equal("3", grid[1, 1]);
+			Assert.Equal("X >= 2", grid[1, 2]);
+			TestUtil.Click(form, "cmdOK_Click");
+			Assert.Equal(DialogResult.OK, form.DialogResult);
+			Assert.Equal(3, layer.GetColorCriteriaNumIndividuals(0));
+			Assert.Equal("X >= 2", layer.GetColorCriteria().GetCriteriaString(m_A, 0));
 		}
 	}
 }
