@@ -270,9 +270,10 @@ namespace Spatial
 
         private void vsColor_ValidateEdit(object sender, C1.Win.C1FlexGrid.ValidateEditEventArgs e)
         {
-            // A count cell edit is cancelled unless the value is a positive integer.
+            // A count cell edit is cancelled unless the typed value is a positive integer.
+            int count;
             if (e.Col == 1)
-                e.Cancel = Convert.ToInt32(vsColor[e.Row, e.Col]) <= 0;
+                e.Cancel = !int.TryParse(vsColor.Editor.Text, out count) || count <= 0;
         }
 
         private void label5_Click(object sender, EventArgs e)

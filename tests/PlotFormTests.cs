@@ -318,5 +318,31 @@ namespace Spatial.Tests
 			Assert.Equal(3, layer.GetColorCriteriaNumIndividuals(0));
 			Assert.Equal("X >= 2", layer.GetColorCriteria().GetCriteriaString(m_A, 0));
 		}
+
+		[Fact]
+		public void DensityDialog_AddedCriterionTakesTheCountTypedInItsCell()
+		{
+			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
+			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
+			F<GroupBox>(form, "groupBox4").Enabled = true;
+			Answer<frmCriteria>(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
+			{
+				F<ComboBox>(crit, "cboVariable").Text = "X";
+				F<TextBox>(crit, "txtValue").Text = "5";
+				TestUtil.Click(crit, "cmdOK_Click");
+			});
+			Assert.Equal(2, grid.Rows.Count);
+			Assert.Equal("0", grid[1, 1]);
+
+			Assert.True(grid.StartEditing(1, 1));
+			grid.Editor.Text = "x";
+			Assert.False(grid.FinishEditing());
+			grid.Editor.Text = "4";
+			Assert.True(grid.FinishEditing());
+			TestUtil.Click(form, "cmdOK_Click");
+			Assert.Equal(DialogResult.OK, form.DialogResult);
+			Assert.Equal(4, layer.GetColorCriteriaNumIndividuals(0));
+		}
 	}
 }
