@@ -36,8 +36,8 @@ namespace Spatial
                 for (int i = 0, loopTo = list.GetNumCriteria() - 1; i <= loopTo; i++)
                 {
                     // Each criteria row gets its own cell style, named after its row number, so
-                    // its colour can be changed alone; the colour button handler finds the style
-                    // again by that name.
+                    // its colour can be changed alone; the colour button handler changes the style
+                    // that the row's colour cell holds.
                     var cs = vsColor.Styles.Add((i + 1).ToString(), vsColor.Styles["Normal"]);
                     cs.BackColor = m_Layer.GetColorCriteriaColor(i);
                     vsColor.SetCellStyle(i + 1, 0, cs);
@@ -218,8 +218,10 @@ namespace Spatial
             {
                 vsColor.Rows.Add();
                 // The style is named after the new row's number, the same scheme the constructor
-                // uses.
-                var cs = vsColor.Styles.Add((vsColor.Rows.Count - 1).ToString(), vsColor.Styles["Normal"]);
+                // uses, or after the next free number while a deleted row's style keeps that name.
+                var name = vsColor.Rows.Count - 1;
+                while (vsColor.Styles[name.ToString()] != null) name++;
+                var cs = vsColor.Styles.Add(name.ToString(), vsColor.Styles["Normal"]);
                 cs.BackColor = Color.Red;
                 vsColor.SetCellStyle(vsColor.Rows.Count - 1, 0, cs);
                 vsColor[vsColor.Rows.Count - 1, 1] = "0";
@@ -252,9 +254,9 @@ namespace Spatial
                 var cd = new ColorDialog();
                 if (cd.ShowDialog(this) == DialogResult.OK)
                 {
-                    // Changing the row's named style recolours that row's colour cell, because
-                    // each row has its own style.
-                    vsColor.Styles[e.Row.ToString()].BackColor = cd.Color;
+                    // Changing the style of the row's colour cell recolours that cell alone,
+                    // because each row has its own style.
+                    vsColor.GetCellStyle(e.Row, 0).BackColor = cd.Color;
                 }
 
                 cd.Dispose();

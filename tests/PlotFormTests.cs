@@ -344,5 +344,35 @@ namespace Spatial.Tests
 			Assert.Equal(DialogResult.OK, form.DialogResult);
 			Assert.Equal(4, layer.GetColorCriteriaNumIndividuals(0));
 		}
+
+		[Fact]
+		public void DensityDialog_AfterAMiddleRowIsDeleted_AddAndColourKeepToTheirOwnRows()
+		{
+			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			layer.SetColorCriteria(new Color[] { Color.Red, Color.Green, Color.Blue }, new int[] { 1, 2, 3 }, Criteria("X < 2", "X < 5", "X >= 5"));
+			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
+			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
+			F<GroupBox>(form, "groupBox4").Enabled = true;
+			grid.Row = 2;
+			TestUtil.Click(form, "btnColorDel_Click");
+			Answer<frmCriteria>(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
+			{
+				F<ComboBox>(crit, "cboVariable").Text = "Y";
+				F<TextBox>(crit, "txtValue").Text = "5";
+				TestUtil.Click(crit, "cmdOK_Click");
+			});
+			// The colour dialog's OK without a pick gives black.
+			Answer<Form>(() => TestUtil.Call(form, "vsColor_CellButtonClick", grid, new RowColEventArgs(2, 0)), dlg =>
+			{
+				foreach (Control c in dlg.Controls)
+					if (c is Button && c.Text == "OK")
+						((Button)c).PerformClick();
+			});
+			TestUtil.Click(form, "cmdOK_Click");
+
+			Assert.Equal(DialogResult.OK, form.DialogResult);
+			Assert.Equal(new int[] { Color.Red.ToArgb(), Color.Black.ToArgb(), Color.Red.ToArgb() },
+				new int[] { layer.GetColorCriteriaColor(0).ToArgb(), layer.GetColorCriteriaColor(1).ToArgb(), layer.GetColorCriteriaColor(2).ToArgb() });
+		}
 	}
 }
