@@ -79,18 +79,6 @@ namespace Spatial
             }
             else
             {
-                m_Layer.SetName(txtName.Text.Trim());
-                m_Layer.SetGradientMaxColor(btnDefaultColor.BackColor);
-                m_Layer.SetRadius(Convert.ToInt32(txtRadius.Text));
-                m_Layer.SetGradientNumIndividuals(Convert.ToDouble(txtNumIndividuals.Text));
-                m_Layer.SetPopulationIndex(m_PopIndex);
-                // The time step read when the dialog opened is written back unchanged, because the
-                // dialog has no control for it.
-                m_Layer.SetTimeStep(m_PopTimeStep);
-                m_Layer.SetHistoryAverage(chkHistory.Checked);
-                m_Layer.SetGradientDrawMin(chkMinGradient.Checked);
-                m_Layer.SetGradientMinColor(btnMinGradient.BackColor);
-
                 // Color criteria list
                 if (vsColor.Rows.Count == 1)
                 {
@@ -112,9 +100,8 @@ namespace Spatial
 
                     var list = new IndividualCriteriaList();
                     // BuildCriteria returns a non-negative value that is reported to the user as
-                    // the failing criteria; the dialog then stays open and the layer keeps its
-                    // criteria settings. The name, colours, radius and other values set above are
-                    // already saved on the layer by then.
+                    // the failing criteria; the dialog then stays open and the layer keeps all its
+                    // settings, as the name, colours, radius and other values are saved below.
                     int b1 = list.BuildCriteria(m_PrjRef.GetPopulation(m_PopIndex), cs);
                     if (b1 >= 0)
                     {
@@ -125,6 +112,17 @@ namespace Spatial
                     m_Layer.SetColorCriteria(c, n, list);
                 }
 
+                m_Layer.SetName(txtName.Text.Trim());
+                m_Layer.SetGradientMaxColor(btnDefaultColor.BackColor);
+                m_Layer.SetRadius(Convert.ToInt32(txtRadius.Text));
+                m_Layer.SetGradientNumIndividuals(Convert.ToDouble(txtNumIndividuals.Text));
+                m_Layer.SetPopulationIndex(m_PopIndex);
+                // The time step read when the dialog opened is written back unchanged, because the
+                // dialog has no control for it.
+                m_Layer.SetTimeStep(m_PopTimeStep);
+                m_Layer.SetHistoryAverage(chkHistory.Checked);
+                m_Layer.SetGradientDrawMin(chkMinGradient.Checked);
+                m_Layer.SetGradientMinColor(btnMinGradient.BackColor);
                 DialogResult = DialogResult.OK;
             }
         }
