@@ -590,8 +590,8 @@ namespace Spatial
 
 		private void ShowZoomRect(int x, int y)
 		{
-			m_ZoomRectFactorX = 2.0f * m_ZoomScaleX * (picView.Width / picZoomRect.Width);
-			m_ZoomRectFactorY = 2.0f * m_ZoomScaleY * (picView.Height / picZoomRect.Height);
+			m_ZoomRectFactorX = 2.0f * m_ZoomScaleX * (Convert.ToSingle(picView.Width) / picZoomRect.Width);
+			m_ZoomRectFactorY = 2.0f * m_ZoomScaleY * (Convert.ToSingle(picView.Height) / picZoomRect.Height);
 
 			PlaceZoomRect(x, y);
 

@@ -124,6 +124,47 @@ namespace Spatial.Tests
 			main.Dispose();
 		}
 
+		/// <summary>The plot of a new plot window, with a landscape layer, opened with View.</summary>
+		private static frmPlotView ViewPlot(frmMain main)
+		{
+			TestUtil.Click(main, "btnPlotsAdd_Click");
+			frmPlot frm = (frmPlot)TestUtil.Field<ArrayList>(main, "m_PlotForms")[0];
+			Form d;
+			TestUtil.Call(frm, "AddLayer", NewLayer(frm, PlotTypes.PlotTypesEnum.ePlotTypeLandscape, out d));
+			TestUtil.Click(frm, "btnView_Click");
+			foreach (Form f in Application.OpenForms)
+				if (f is frmPlotView) return (frmPlotView)f;
+			return null;
+		}
+
+		private static void Tool(frmPlotView view, string button)
+		{
+			TestUtil.Call(view, "toolBar1_ButtonClick", view, new ToolBarButtonClickEventArgs(TestUtil.Field<ToolBarButton>(view, button)));
+		}
+
+		private static void Mouse(frmPlotView view, string handler, MouseButtons button, int x, int y)
+		{
+			TestUtil.Call(view, handler, view, new MouseEventArgs(button, 1, x, y, 0));
+		}
+
+		[Fact]
+		public void PlotView_MagnifierShowsThePlotAtTwiceTheViewsScale()
+		{
+			SpatialProject prj;
+			frmMain main = NewMain(out prj);
+			frmPlotView view = ViewPlot(main);
+			PictureBox picView = TestUtil.Field<PictureBox>(view, "picView");
+			PictureBox picZoomRect = TestUtil.Field<PictureBox>(view, "picZoomRect");
+			Tool(view, "tlbZoomRect");
+			Mouse(view, "picView_MouseDown", MouseButtons.Left, picView.Width / 2, picView.Height / 2);
+
+			Assert.Equal(2.0f * picView.Width / picZoomRect.Width, TestUtil.Field<float>(view, "m_ZoomRectFactorX"), 4);
+			Assert.Equal(2.0f * picView.Height / picZoomRect.Height, TestUtil.Field<float>(view, "m_ZoomRectFactorY"), 4);
+			Mouse(view, "picView_MouseUp", MouseButtons.Left, picView.Width / 2, picView.Height / 2);
+			view.Close();
+			main.Dispose();
+		}
+
 		[Fact]
 		public void PlotWindow_MakesEachLayerTypeWithItsOwnDialog()
 		{
