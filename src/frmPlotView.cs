@@ -611,8 +611,10 @@ namespace Spatial
 				GetXRelative(x), GetYRelative(y),
 				m_ZoomRectFactorX, m_ZoomRectFactorY);
 
-			// the weird way we do it is because we can't directly convert a bitmap to an image, but we can with the win32 handle call
-			picZoomRect.Image = System.Drawing.Image.FromHbitmap(m_BMZR.GetHbitmap());
+			// show a copy of the drawn bitmap, which is drawn again on the next move
+			if (picZoomRect.Image != null)
+				picZoomRect.Image.Dispose();
+			picZoomRect.Image = new Bitmap(m_BMZR);
 		}
 
 		private void HideZoomRect()

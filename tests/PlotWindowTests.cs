@@ -148,7 +148,7 @@ namespace Spatial.Tests
 		}
 
 		[Fact]
-		public void PlotView_MagnifierShowsThePlotAtTwiceTheViewsScale()
+		public void PlotView_MagnifierShowsThePlotAtTwiceTheViewsScale_AndFreesEachPictureItReplaces()
 		{
 			SpatialProject prj;
 			frmMain main = NewMain(out prj);
@@ -160,6 +160,12 @@ namespace Spatial.Tests
 
 			Assert.Equal(2.0f * picView.Width / picZoomRect.Width, TestUtil.Field<float>(view, "m_ZoomRectFactorX"), 4);
 			Assert.Equal(2.0f * picView.Height / picZoomRect.Height, TestUtil.Field<float>(view, "m_ZoomRectFactorY"), 4);
+
+			// Each move shows a new picture and frees the one it replaces.
+			Image shown = picZoomRect.Image;
+			Mouse(view, "picView_MouseMove", MouseButtons.Left, picView.Width / 2 + 5, picView.Height / 2);
+			Assert.NotSame(shown, picZoomRect.Image);
+			Assert.Throws<ArgumentException>(() => shown.Width);
 			Mouse(view, "picView_MouseUp", MouseButtons.Left, picView.Width / 2, picView.Height / 2);
 			view.Close();
 			main.Dispose();
