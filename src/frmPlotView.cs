@@ -148,7 +148,7 @@ namespace Spatial
 
 			m_SelectRect = new Rectangle(0, 0, 0, 0);
 
-			// Button 1 is the hand tool, which stays disabled until SetZoom runs.
+			// Button 1 is the hand tool, which is enabled only while the view is zoomed in.
 			toolBar1.Buttons[1].Enabled = false; // zooming
 		}
 
@@ -720,7 +720,7 @@ namespace Spatial
 			}
 			else vscrMain.Visible = false;
 
-			toolBar1.Buttons[1].Enabled = ((m_ZoomScaleX > 0) || (m_ZoomScaleY > 0));
+			toolBar1.Buttons[1].Enabled = ((m_ZoomScaleX > 1.0f) || (m_ZoomScaleY > 1.0f));
 
 			// With showZoom set, this calls the layout handler directly to resize picView for the
 			// shown or hidden scroll bars and to redraw.
