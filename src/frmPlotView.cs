@@ -847,8 +847,9 @@ namespace Spatial
 			else
 			{
 				// update the select bitmap
-				m_SelectBM = DrawGrayedImage(m_PlotBMP);
 				m_SelectG.Dispose();
+				m_SelectBM.Dispose();
+				m_SelectBM = DrawGrayedImage(m_PlotBMP);
 				m_SelectG = Graphics.FromImage(m_SelectBM);
 
 				// zoom the select bitmap
