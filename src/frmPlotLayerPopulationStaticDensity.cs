@@ -69,13 +69,19 @@ namespace Spatial
 
         /// <summary>
         /// Saves every setting to the layer passed in and closes with OK. The radius must be an
-        /// integer 0 or higher. Non-numeric radius or individual counts make Convert throw.
+        /// integer 0 or higher and the # of individuals a number.
         /// </summary>
         private void cmdOK_Click(object sender, EventArgs e)
         {
-            if (Convert.ToInt32(txtRadius.Text) < 0)
+            int radius;
+            double numIndividuals;
+            if (!int.TryParse(txtRadius.Text, out radius) || radius < 0)
             {
                 MessageBox.Show(this, "You must set the radius to an integer 0 or higher.");
+            }
+            else if (!double.TryParse(txtNumIndividuals.Text, out numIndividuals))
+            {
+                MessageBox.Show(this, "You must set the # of individuals to a number.");
             }
             else
             {
@@ -164,9 +170,15 @@ namespace Spatial
         /// </summary>
         private void btnPreview_Click(object sender, EventArgs e)
         {
-            if (Convert.ToInt32(txtRadius.Text) < 0)
+            int radius;
+            double numIndividuals;
+            if (!int.TryParse(txtRadius.Text, out radius) || radius < 0)
             {
                 MessageBox.Show(this, "You must set the radius to an integer 0 or higher.");
+            }
+            else if (!double.TryParse(txtNumIndividuals.Text, out numIndividuals))
+            {
+                MessageBox.Show(this, "You must set the # of individuals to a number.");
             }
             else
             {

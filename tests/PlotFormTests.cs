@@ -374,5 +374,25 @@ namespace Spatial.Tests
 			Assert.Equal(new int[] { Color.Red.ToArgb(), Color.Black.ToArgb(), Color.Red.ToArgb() },
 				new int[] { layer.GetColorCriteriaColor(0).ToArgb(), layer.GetColorCriteriaColor(1).ToArgb(), layer.GetColorCriteriaColor(2).ToArgb() });
 		}
+
+		[Fact]
+		public void DensityDialog_TextInTheRadiusOrIndividualsBox_IsReportedAndNothingSaved()
+		{
+			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
+			F<TextBox>(form, "txtName").Text = "Dense";
+			int reported = 0;
+			foreach (string[] boxes in new string[][] { new string[] { "ten", "5" }, new string[] { "4", "five" } })
+			{
+				F<TextBox>(form, "txtRadius").Text = boxes[0];
+				F<TextBox>(form, "txtNumIndividuals").Text = boxes[1];
+				Answer<Form>(() => TestUtil.Click(form, "cmdOK_Click"), box => { reported++; box.Close(); });
+			}
+
+			Assert.Equal(2, reported);
+			Assert.NotEqual(DialogResult.OK, form.DialogResult);
+			Assert.Equal("d", layer.GetName());
+			Assert.Equal(10, layer.GetRadius());
+		}
 	}
 }
