@@ -36,8 +36,8 @@ namespace Spatial
                 for (int i = 0, loopTo = list.GetNumCriteria() - 1; i <= loopTo; i++)
                 {
                     // Each criteria row gets its own cell style, named after its row number, so
-                    // its colour can be changed alone; the colour button handler finds the style
-                    // again by that name.
+                    // its colour can be changed alone; the colour button handler changes the style
+                    // that the row's colour cell holds.
                     var cs = vsColor.Styles.Add((i + 1).ToString(), vsColor.Styles["Normal"]);
                     cs.BackColor = m_Layer.GetColorCriteriaColor(i);
                     vsColor.SetCellStyle(i + 1, 0, cs);
@@ -69,28 +69,22 @@ namespace Spatial
 
         /// <summary>
         /// Saves every setting to the layer passed in and closes with OK. The radius must be an
-        /// integer 0 or higher. Non-numeric radius or individual counts make Convert throw.
+        /// integer 0 or higher and the # of individuals a number.
         /// </summary>
         private void cmdOK_Click(object sender, EventArgs e)
         {
-            if (Convert.ToInt32(txtRadius.Text) < 0)
+            int radius;
+            double numIndividuals;
+            if (!int.TryParse(txtRadius.Text, out radius) || radius < 0)
             {
                 MessageBox.Show(this, "You must set the radius to an integer 0 or higher.");
             }
+            else if (!double.TryParse(txtNumIndividuals.Text, out numIndividuals))
+            {
+                MessageBox.Show(this, "You must set the # of individuals to a number.");
+            }
             else
             {
-                m_Layer.SetName(txtName.Text.Trim());
-                m_Layer.SetGradientMaxColor(btnDefaultColor.BackColor);
-                m_Layer.SetRadius(Convert.ToInt32(txtRadius.Text));
-                m_Layer.SetGradientNumIndividuals(Convert.ToDouble(txtNumIndividuals.Text));
-                m_Layer.SetPopulationIndex(m_PopIndex);
-                // The time step read when the dialog opened is written back unchanged, because the
-                // dialog has no control for it.
-                m_Layer.SetTimeStep(m_PopTimeStep);
-                m_Layer.SetHistoryAverage(chkHistory.Checked);
-                m_Layer.SetGradientDrawMin(chkMinGradient.Checked);
-                m_Layer.SetGradientMinColor(btnMinGradient.BackColor);
-
                 // Color criteria list
                 if (vsColor.Rows.Count == 1)
                 {
@@ -112,9 +106,8 @@ namespace Spatial
 
                     var list = new IndividualCriteriaList();
                     // BuildCriteria returns a non-negative value that is reported to the user as
-                    // the failing criteria; the dialog then stays open and the layer keeps its
-                    // criteria settings. The name, colours, radius and other values set above are
-                    // already saved on the layer by then.
+                    // the failing criteria; the dialog then stays open and the layer keeps all its
+                    // settings, as the name, colours, radius and other values are saved below.
                     int b1 = list.BuildCriteria(m_PrjRef.GetPopulation(m_PopIndex), cs);
                     if (b1 >= 0)
                     {
@@ -125,6 +118,17 @@ namespace Spatial
                     m_Layer.SetColorCriteria(c, n, list);
                 }
 
+                m_Layer.SetName(txtName.Text.Trim());
+                m_Layer.SetGradientMaxColor(btnDefaultColor.BackColor);
+                m_Layer.SetRadius(Convert.ToInt32(txtRadius.Text));
+                m_Layer.SetGradientNumIndividuals(Convert.ToDouble(txtNumIndividuals.Text));
+                m_Layer.SetPopulationIndex(m_PopIndex);
+                // The time step read when the dialog opened is written back unchanged, because the
+                // dialog has no control for it.
+                m_Layer.SetTimeStep(m_PopTimeStep);
+                m_Layer.SetHistoryAverage(chkHistory.Checked);
+                m_Layer.SetGradientDrawMin(chkMinGradient.Checked);
+                m_Layer.SetGradientMinColor(btnMinGradient.BackColor);
                 DialogResult = DialogResult.OK;
             }
         }
@@ -166,9 +170,15 @@ namespace Spatial
         /// </summary>
         private void btnPreview_Click(object sender, EventArgs e)
         {
-            if (Convert.ToInt32(txtRadius.Text) < 0)
+            int radius;
+            double numIndividuals;
+            if (!int.TryParse(txtRadius.Text, out radius) || radius < 0)
             {
                 MessageBox.Show(this, "You must set the radius to an integer 0 or higher.");
+            }
+            else if (!double.TryParse(txtNumIndividuals.Text, out numIndividuals))
+            {
+                MessageBox.Show(this, "You must set the # of individuals to a number.");
             }
             else
             {
@@ -218,8 +228,10 @@ namespace Spatial
             {
                 vsColor.Rows.Add();
                 // The style is named after the new row's number, the same scheme the constructor
-                // uses.
-                var cs = vsColor.Styles.Add((vsColor.Rows.Count - 1).ToString(), vsColor.Styles["Normal"]);
+                // uses, or after the next free number while a deleted row's style keeps that name.
+                var name = vsColor.Rows.Count - 1;
+                while (vsColor.Styles[name.ToString()] != null) name++;
+                var cs = vsColor.Styles.Add(name.ToString(), vsColor.Styles["Normal"]);
                 cs.BackColor = Color.Red;
                 vsColor.SetCellStyle(vsColor.Rows.Count - 1, 0, cs);
                 vsColor[vsColor.Rows.Count - 1, 1] = "0";
@@ -252,27 +264,28 @@ namespace Spatial
                 var cd = new ColorDialog();
                 if (cd.ShowDialog(this) == DialogResult.OK)
                 {
-                    // Changing the row's named style recolours that row's colour cell, because
-                    // each row has its own style.
-                    vsColor.Styles[e.Row.ToString()].BackColor = cd.Color;
+                    // Changing the style of the row's colour cell recolours that cell alone,
+                    // because each row has its own style.
+                    vsColor.GetCellStyle(e.Row, 0).BackColor = cd.Color;
                 }
 
                 cd.Dispose();
             }
             else
             {
-                var crit = new frmCriteria(m_PrjRef.GetPopulation(m_PopIndex), vsColor[e.Row, 1].ToString());
+                var crit = new frmCriteria(m_PrjRef.GetPopulation(m_PopIndex), vsColor[e.Row, 2].ToString());
                 if (crit.ShowDialog(this) == DialogResult.OK)
-                    vsColor[e.Row, 1] = crit.GetCriteria();
+                    vsColor[e.Row, 2] = crit.GetCriteria();
                 crit.Dispose();
             }
         }
 
         private void vsColor_ValidateEdit(object sender, C1.Win.C1FlexGrid.ValidateEditEventArgs e)
         {
-            // A count cell edit is cancelled unless the value is a positive integer.
+            // A count cell edit is cancelled unless the typed value is a positive integer.
+            int count;
             if (e.Col == 1)
-                e.Cancel = Convert.ToInt32(vsColor[e.Row, e.Col]) <= 0;
+                e.Cancel = !int.TryParse(vsColor.Editor.Text, out count) || count <= 0;
         }
 
         private void label5_Click(object sender, EventArgs e)

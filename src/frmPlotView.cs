@@ -148,7 +148,7 @@ namespace Spatial
 
 			m_SelectRect = new Rectangle(0, 0, 0, 0);
 
-			// Button 1 is the hand tool, which stays disabled until SetZoom runs.
+			// Button 1 is the hand tool, which is enabled only while the view is zoomed in.
 			toolBar1.Buttons[1].Enabled = false; // zooming
 		}
 
@@ -590,8 +590,8 @@ namespace Spatial
 
 		private void ShowZoomRect(int x, int y)
 		{
-			m_ZoomRectFactorX = 2.0f * m_ZoomScaleX * (picView.Width / picZoomRect.Width);
-			m_ZoomRectFactorY = 2.0f * m_ZoomScaleY * (picView.Height / picZoomRect.Height);
+			m_ZoomRectFactorX = 2.0f * m_ZoomScaleX * (Convert.ToSingle(picView.Width) / picZoomRect.Width);
+			m_ZoomRectFactorY = 2.0f * m_ZoomScaleY * (Convert.ToSingle(picView.Height) / picZoomRect.Height);
 
 			PlaceZoomRect(x, y);
 
@@ -611,8 +611,10 @@ namespace Spatial
 				GetXRelative(x), GetYRelative(y),
 				m_ZoomRectFactorX, m_ZoomRectFactorY);
 
-			// the weird way we do it is because we can't directly convert a bitmap to an image, but we can with the win32 handle call
-			picZoomRect.Image = System.Drawing.Image.FromHbitmap(m_BMZR.GetHbitmap());
+			// show a copy of the drawn bitmap, which is drawn again on the next move
+			if (picZoomRect.Image != null)
+				picZoomRect.Image.Dispose();
+			picZoomRect.Image = new Bitmap(m_BMZR);
 		}
 
 		private void HideZoomRect()
@@ -718,7 +720,7 @@ namespace Spatial
 			}
 			else vscrMain.Visible = false;
 
-			toolBar1.Buttons[1].Enabled = ((m_ZoomScaleX > 0) || (m_ZoomScaleY > 0));
+			toolBar1.Buttons[1].Enabled = ((m_ZoomScaleX > 1.0f) || (m_ZoomScaleY > 1.0f));
 
 			// With showZoom set, this calls the layout handler directly to resize picView for the
 			// shown or hidden scroll bars and to redraw.
@@ -845,8 +847,9 @@ namespace Spatial
 			else
 			{
 				// update the select bitmap
-				m_SelectBM = DrawGrayedImage(m_PlotBMP);
 				m_SelectG.Dispose();
+				m_SelectBM.Dispose();
+				m_SelectBM = DrawGrayedImage(m_PlotBMP);
 				m_SelectG = Graphics.FromImage(m_SelectBM);
 
 				// zoom the select bitmap

@@ -67,6 +67,30 @@ namespace Spatial.Tests
 			return list;
 		}
 
+		/// <summary>
+		/// Runs the handler, which opens a modal dialog of type T; a timer answers that dialog once it
+		/// is shown.
+		/// </summary>
+		private static void Answer<T>(Action handler, Action<T> answer) where T : Form
+		{
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 50;
+				timer.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f is T && f.Visible)
+						{
+							timer.Stop();
+							answer((T)f);
+							return;
+						}
+				};
+				timer.Start();
+				handler();
+			}
+		}
+
 		[Fact]
 		public void AddLayerDialog_OffersOnlyTheTypesThatHaveData()
 		{
@@ -267,6 +291,108 @@ namespace Spatial.Tests
 			Assert.Equal(7, layer.GetColorCriteriaNumIndividuals(0));
 			Assert.Equal(Color.Blue.ToArgb(), layer.GetGradientMaxColor().ToArgb());
 			Assert.Equal(Color.White.ToArgb(), layer.GetGradientMinColor().ToArgb());
+		}
+
+		[Fact]
+		public void DensityDialog_CriteriaButtonEditsTheRowsCriterion()
+		{
+			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			layer.SetColorCriteria(new Color[] { Color.Red }, new int[] { 3 }, Criteria("X < 5"));
+			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
+			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
+			string seeded = null;
+			Answer<frmCriteria>(() => TestUtil.Call(form, "vsColor_CellButtonClick", grid, new RowColEventArgs(1, 2)), crit =>
+			{
+				seeded = F<ComboBox>(crit, "cboVariable").Text + " " + F<TextBox>(crit, "txtValue").Text;
+				F<ComboBox>(crit, "cboVariable").Text = "X";
+				F<ComboBox>(crit, "cboOperator").Text = ">=";
+				F<TextBox>(crit, "txtValue").Text = "2";
+				TestUtil.Click(crit, "cmdOK_Click");
+			});
+
+			Assert.Equal("X 5", seeded);
+			Assert.Equal("3", grid[1, 1]);
+			Assert.Equal("X >= 2", grid[1, 2]);
+			TestUtil.Click(form, "cmdOK_Click");
+			Assert.Equal(DialogResult.OK, form.DialogResult);
+			Assert.Equal(3, layer.GetColorCriteriaNumIndividuals(0));
+			Assert.Equal("X >= 2", layer.GetColorCriteria().GetCriteriaString(m_A, 0));
+		}
+
+		[Fact]
+		public void DensityDialog_AddedCriterionTakesTheCountTypedInItsCell()
+		{
+			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
+			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
+			F<GroupBox>(form, "groupBox4").Enabled = true;
+			Answer<frmCriteria>(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
+			{
+				F<ComboBox>(crit, "cboVariable").Text = "X";
+				F<TextBox>(crit, "txtValue").Text = "5";
+				TestUtil.Click(crit, "cmdOK_Click");
+			});
+			Assert.Equal(2, grid.Rows.Count);
+			Assert.Equal("0", grid[1, 1]);
+
+			Assert.True(grid.StartEditing(1, 1));
+			grid.Editor.Text = "x";
+			Assert.False(grid.FinishEditing());
+			grid.Editor.Text = "4";
+			Assert.True(grid.FinishEditing());
+			TestUtil.Click(form, "cmdOK_Click");
+			Assert.Equal(DialogResult.OK, form.DialogResult);
+			Assert.Equal(4, layer.GetColorCriteriaNumIndividuals(0));
+		}
+
+		[Fact]
+		public void DensityDialog_AfterAMiddleRowIsDeleted_AddAndColourKeepToTheirOwnRows()
+		{
+			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			layer.SetColorCriteria(new Color[] { Color.Red, Color.Green, Color.Blue }, new int[] { 1, 2, 3 }, Criteria("X < 2", "X < 5", "X >= 5"));
+			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
+			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
+			F<GroupBox>(form, "groupBox4").Enabled = true;
+			grid.Row = 2;
+			TestUtil.Click(form, "btnColorDel_Click");
+			Answer<frmCriteria>(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
+			{
+				F<ComboBox>(crit, "cboVariable").Text = "Y";
+				F<TextBox>(crit, "txtValue").Text = "5";
+				TestUtil.Click(crit, "cmdOK_Click");
+			});
+			// The colour dialog's OK without a pick gives black.
+			Answer<Form>(() => TestUtil.Call(form, "vsColor_CellButtonClick", grid, new RowColEventArgs(2, 0)), dlg =>
+			{
+				foreach (Control c in dlg.Controls)
+					if (c is Button && c.Text == "OK")
+						((Button)c).PerformClick();
+			});
+			TestUtil.Click(form, "cmdOK_Click");
+
+			Assert.Equal(DialogResult.OK, form.DialogResult);
+			Assert.Equal(new int[] { Color.Red.ToArgb(), Color.Black.ToArgb(), Color.Red.ToArgb() },
+				new int[] { layer.GetColorCriteriaColor(0).ToArgb(), layer.GetColorCriteriaColor(1).ToArgb(), layer.GetColorCriteriaColor(2).ToArgb() });
+		}
+
+		[Fact]
+		public void DensityDialog_TextInTheRadiusOrIndividualsBox_IsReportedAndNothingSaved()
+		{
+			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
+			F<TextBox>(form, "txtName").Text = "Dense";
+			int reported = 0;
+			foreach (string[] boxes in new string[][] { new string[] { "ten", "5" }, new string[] { "4", "five" } })
+			{
+				F<TextBox>(form, "txtRadius").Text = boxes[0];
+				F<TextBox>(form, "txtNumIndividuals").Text = boxes[1];
+				Answer<Form>(() => TestUtil.Click(form, "cmdOK_Click"), box => { reported++; box.Close(); });
+			}
+
+			Assert.Equal(2, reported);
+			Assert.NotEqual(DialogResult.OK, form.DialogResult);
+			Assert.Equal("d", layer.GetName());
+			Assert.Equal(10, layer.GetRadius());
 		}
 	}
 }
