@@ -964,6 +964,11 @@ namespace Spatial {
 				System.Windows.Forms.MessageBox.Show(this, "You must define color criteria before continuing.");
 				return;
 			}
+			int timeStep;
+			if (!Int32.TryParse(txtTimeStepStart.Text, out timeStep) || !Int32.TryParse(txtTimeStepEnd.Text, out timeStep)) {
+				System.Windows.Forms.MessageBox.Show(this, "You must enter whole numbers for the time steps before continuing.");
+				return;
+			}
 			m_Layer.SetName(txtName.Text.Trim());
 			m_Layer.SetPopulationIndex(m_PopIndex);
 			m_Layer.SetPieRadius(Convert.ToInt32(cboSize.Text));
@@ -1065,6 +1070,11 @@ namespace Spatial {
 			}
 			if (this.vsColor.Rows.Count == 0) {
 				System.Windows.Forms.MessageBox.Show(this, "You must define color criteria before continuing.");
+				return;
+			}
+			int timeStep;
+			if (!Int32.TryParse(txtTimeStepStart.Text, out timeStep) || !Int32.TryParse(txtTimeStepEnd.Text, out timeStep)) {
+				System.Windows.Forms.MessageBox.Show(this, "You must enter whole numbers for the time steps before continuing.");
 				return;
 			}
 			// Save region data

@@ -237,6 +237,45 @@ namespace Spatial.Tests
 			Assert.Equal(1, layer.GetColorCriteria().GetNumCriteria());
 		}
 
+		/// <summary>
+		/// Runs a handler while a timer answers each modal window it shows (a message box or
+		/// dialog): with answer when one is given, else by closing it.
+		/// </summary>
+		private static void AnsweringModals(Action handler, Action<Form> answer = null)
+		{
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f.Modal)
+						{
+							if (answer != null)
+								answer(f);
+							else
+								f.Close();
+							break;
+						}
+				};
+				timer.Start();
+				handler();
+			}
+		}
+
+		[Fact]
+		public void PieGraphDialog_PreviewAndOK_RefuseATimeStepThatIsNoNumber()
+		{
+			PlotLayerPopulationHistoryPieGraph layer = NewPieLayer();
+			frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, layer);
+			F<TextBox>(form, "txtName").Text = "Renamed";
+			F<TextBox>(form, "txtTimeStepEnd").Text = "";
+			AnsweringModals(() => TestUtil.Click(form, "btnPreview_Click"));
+			AnsweringModals(() => TestUtil.Click(form, "cmdOK_Click"));
+			Assert.NotEqual(DialogResult.OK, form.DialogResult);
+			Assert.Equal("pie", layer.GetName());
+		}
+
 		[Fact]
 		public void DensityDialog_GridGivesButtonsBesideTheCount_AndOKStoresCriteriaAndColours()
 		{
