@@ -1098,7 +1098,6 @@ namespace Spatial {
 			for (int i = 1; i<fgRegions.Rows.Count; i++) {
 				regionNames[i-1] = fgRegions[i, 0].ToString();
 			}
-			m_Layer.SetRegionNames(regionNames);
 
 			SpatialEngine.PlotLayerPopulationHistoryPieGraph testLayer = new SpatialEngine.PlotLayerPopulationHistoryPieGraph(this.txtName.Text.Trim(), m_PopIndex, m_PrjRef, Convert.ToInt32(txtTimeStepStart.Text), Convert.ToInt32(txtTimeStepEnd.Text), Convert.ToInt32(cboSize.Text), regions, regionNames, GetTitlePosition(), m_TitleFont, btnTitleColor.BackColor, GetLabelType(), m_LabelFont, btnLabelColor.BackColor);
 			

@@ -264,6 +264,16 @@ namespace Spatial.Tests
 		}
 
 		[Fact]
+		public void PieGraphDialog_PreviewLeavesTheLayerAsItIs()
+		{
+			PlotLayerPopulationHistoryPieGraph layer = NewPieLayer();
+			frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, layer);
+			F<C1FlexGrid>(form, "fgRegions")[1, 0] = "North";
+			AnsweringModals(() => TestUtil.Click(form, "btnPreview_Click"));
+			Assert.Equal("R1", layer.GetRegionNames()[0]);
+		}
+
+		[Fact]
 		public void PieGraphDialog_PreviewAndOK_RefuseATimeStepThatIsNoNumber()
 		{
 			PlotLayerPopulationHistoryPieGraph layer = NewPieLayer();
