@@ -1146,6 +1146,12 @@ namespace Spatial {
 
 		private void btnColorDel_Click(object sender, System.EventArgs e) {
 			this.vsColor.RemoveItem(this.vsColor.Row);
+			// The rows that moved up take the styles named after their new row indexes, keeping
+			// the colours they showed.
+			for (int i = 0; i<this.vsColor.Rows.Count; i++) {
+				this.vsColor.Styles[i.ToString()].BackColor = this.vsColor.GetCellStyle(i, 0).BackColor;
+				this.vsColor.SetCellStyle(i, 0, this.vsColor.Styles[i.ToString()]);
+			}
 			DrawNodePreview();
 		}
 

@@ -287,6 +287,24 @@ namespace Spatial.Tests
 		}
 
 		[Fact]
+		public void PieGraphDialog_AfterARowIsDeleted_AnAddedRowLeavesTheOthersColours()
+		{
+			frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, NewPieLayer());
+			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
+			grid.Row = 0;
+			TestUtil.Click(form, "btnColorDel_Click");
+			AnsweringModals(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
+			{
+				F<TextBox>(crit, "txtValue").Text = "3";
+				TestUtil.Click(crit, "cmdOK_Click");
+			});
+
+			Assert.Equal(2, grid.Rows.Count);
+			Assert.Equal(Color.Green.ToArgb(), grid.GetCellStyle(0, 0).BackColor.ToArgb());
+			Assert.Equal(Color.Red.ToArgb(), grid.GetCellStyle(1, 0).BackColor.ToArgb());
+		}
+
+		[Fact]
 		public void DensityDialog_GridGivesButtonsBesideTheCount_AndOKStoresCriteriaAndColours()
 		{
 			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
