@@ -24,8 +24,8 @@ namespace Spatial
 		private System.ComponentModel.Container components = null;
 
 		/// <summary>
-		/// Landscape is checked by default in the designer even when it gets disabled here, so the
-		/// dialog can return Landscape with no landscapes.
+		/// Landscape, checked by default in the designer, is unchecked when there are no
+		/// landscapes; the dialog then returns ERROR until the user picks another type.
 		/// </summary>
 		public frmAddPlotLayer(SpatialProject prjRef)
 		{
@@ -38,6 +38,7 @@ namespace Spatial
 
 			//landscapes
 			radioLandscape.Enabled = (prjRef.NumLandscapes() > 0);
+			radioLandscape.Checked = radioLandscape.Enabled;
 
 			//Static Locations
 			//	there are populations
@@ -63,6 +64,8 @@ namespace Spatial
 				radioPopulationHistoryLocations.Enabled = Test;
 			}//End of if at least one population
 			radioPopulationHistoryPieGraph.Enabled = radioPopulationHistoryLocations.Enabled;
+			// With no data at all there is nothing to choose.
+			cmdOK.Enabled = radioLandscape.Enabled || radioPopulationStaticLocations.Enabled;
 
 		}
 

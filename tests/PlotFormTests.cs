@@ -72,11 +72,14 @@ namespace Spatial.Tests
 		{
 			frmAddPlotLayer empty = new frmAddPlotLayer(new SpatialProject("e", m_Dir, ""));
 			Assert.False(F<RadioButton>(empty, "radioPopulationStaticDensity").Enabled);
+			Assert.False(F<Button>(empty, "cmdOK").Enabled);
 			SpatialProject noHistory = new SpatialProject("h", m_Dir, "");
 			noHistory.AddPopulation(new SPopulation(noHistory, "p", new int[] { 1 }, new int[] { 1 }, 5, 5));
 			frmAddPlotLayer pops = new frmAddPlotLayer(noHistory);
 			Assert.True(F<RadioButton>(pops, "radioPopulationStaticDensity").Enabled);
 			Assert.False(F<RadioButton>(pops, "radioPopulationHistoryPieGraph").Enabled);
+			// No landscapes: the disabled Landscape button is not the choice.
+			Assert.NotEqual(PlotTypes.PlotTypesEnum.ePlotTypeLandscape, pops.GetPlotLayerType());
 			Assert.True(F<RadioButton>(new frmAddPlotLayer(m_Prj), "radioPopulationHistoryPieGraph").Enabled);
 		}
 
