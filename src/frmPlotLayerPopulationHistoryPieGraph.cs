@@ -927,9 +927,10 @@ namespace Spatial {
 			}
 
 
-			// FromHbitmap produces a separate GDI+ image, so the source bitmap can be disposed
-			// right after.
-			picNodePreview.Image = System.Drawing.Image.FromHbitmap(nodeBitmap.GetHbitmap());
+			// The picture box gets a copy, so the source bitmap can be disposed right after.
+			if (picNodePreview.Image != null)
+				picNodePreview.Image.Dispose();
+			picNodePreview.Image = new Bitmap(nodeBitmap);
 			p.Dispose();
 			g.Dispose();
 			nodeBitmap.Dispose();

@@ -289,6 +289,8 @@ namespace Spatial
 			// Only the header row is left, so there is nothing to draw.
 			if( fgRegions.Rows.Count < 2)
 			{
+				if (picNodePreview.Image != null)
+					picNodePreview.Image.Dispose();
 				picNodePreview.Image = null;
 				return;
 			}
@@ -370,7 +372,9 @@ namespace Spatial
 
 				pen.Dispose();
 			}
-			picNodePreview.Image = Image.FromHbitmap(bmpTemp.GetHbitmap());
+			if (picNodePreview.Image != null)
+				picNodePreview.Image.Dispose();
+			picNodePreview.Image = new Bitmap(bmpTemp);
 
 			topRight.Dispose();
 			topLeft.Dispose();

@@ -210,6 +210,33 @@ namespace Spatial.Tests
 			Assert.Equal(20, Convert.ToInt32(regions[2, 4]));
 		}
 
+		private static void AssertDisposed(Image image)
+		{
+			Assert.Throws<ArgumentException>(() => image.Width);
+		}
+
+		[Fact]
+		public void PieGraphAndRegionEditorPreviews_ReleaseThePicturesTheyReplace()
+		{
+			frmPlotLayerPopulationHistoryPieGraph pie = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, NewPieLayer());
+			PictureBox piePicture = F<PictureBox>(pie, "picNodePreview");
+			Image old = piePicture.Image;
+			TestUtil.Click(pie, "cboSize_SelectedIndexChanged");
+			Assert.NotSame(old, piePicture.Image);
+			AssertDisposed(old);
+
+			frmRegionEditor editor = new frmRegionEditor(m_Prj, F<C1FlexGrid>(pie, "fgRegions"));
+			PictureBox regionPicture = F<PictureBox>(editor, "picNodePreview");
+			old = regionPicture.Image;
+			TestUtil.Click(editor, "cboBG_SelectedIndexChanged");
+			AssertDisposed(old);
+			old = regionPicture.Image;
+			TestUtil.Click(editor, "btnColorDel_Click");	// the only region
+			TestUtil.Click(editor, "cboBG_SelectedIndexChanged");
+			Assert.Null(regionPicture.Image);
+			AssertDisposed(old);
+		}
+
 		[Fact]
 		public void PieGraphDialog_OKStoresItsCriteriaAndColours()
 		{
