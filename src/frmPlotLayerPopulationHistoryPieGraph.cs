@@ -910,8 +910,8 @@ namespace Spatial {
 						break;
 					case TitlePositions.TitlePositionsEnum.BottomLeft:
 						// bottom left
-						titleX =x-stringSize.Width;
-						titleY = y+size+stringSize.Height;
+						titleX = x-size-stringSize.Width;
+						titleY = y+size;
 						break;
 					case TitlePositions.TitlePositionsEnum.Left:
 						// left
@@ -932,6 +932,7 @@ namespace Spatial {
 				picNodePreview.Image.Dispose();
 			picNodePreview.Image = new Bitmap(nodeBitmap);
 			p.Dispose();
+			b.Dispose();
 			g.Dispose();
 			nodeBitmap.Dispose();
 		}

@@ -282,6 +282,7 @@ namespace Spatial
 
 			// Removes the current row, not necessarily the last one.
 			fgRegions.RemoveItem( fgRegions.Row );
+			DrawPreview();
 		}
 
 		private void DrawPreview()
