@@ -910,8 +910,8 @@ namespace Spatial {
 						break;
 					case TitlePositions.TitlePositionsEnum.BottomLeft:
 						// bottom left
-						titleX =x-stringSize.Width;
-						titleY = y+size+stringSize.Height;
+						titleX = x-size-stringSize.Width;
+						titleY = y+size;
 						break;
 					case TitlePositions.TitlePositionsEnum.Left:
 						// left
@@ -927,10 +927,12 @@ namespace Spatial {
 			}
 
 
-			// FromHbitmap produces a separate GDI+ image, so the source bitmap can be disposed
-			// right after.
-			picNodePreview.Image = System.Drawing.Image.FromHbitmap(nodeBitmap.GetHbitmap());
+			// The picture box gets a copy, so the source bitmap can be disposed right after.
+			if (picNodePreview.Image != null)
+				picNodePreview.Image.Dispose();
+			picNodePreview.Image = new Bitmap(nodeBitmap);
 			p.Dispose();
+			b.Dispose();
 			g.Dispose();
 			nodeBitmap.Dispose();
 		}
@@ -962,6 +964,11 @@ namespace Spatial {
 			}
 			if (this.vsColor.Rows.Count == 0) {
 				System.Windows.Forms.MessageBox.Show(this, "You must define color criteria before continuing.");
+				return;
+			}
+			int timeStep;
+			if (!Int32.TryParse(txtTimeStepStart.Text, out timeStep) || !Int32.TryParse(txtTimeStepEnd.Text, out timeStep)) {
+				System.Windows.Forms.MessageBox.Show(this, "You must enter whole numbers for the time steps before continuing.");
 				return;
 			}
 			m_Layer.SetName(txtName.Text.Trim());
@@ -1067,6 +1074,11 @@ namespace Spatial {
 				System.Windows.Forms.MessageBox.Show(this, "You must define color criteria before continuing.");
 				return;
 			}
+			int timeStep;
+			if (!Int32.TryParse(txtTimeStepStart.Text, out timeStep) || !Int32.TryParse(txtTimeStepEnd.Text, out timeStep)) {
+				System.Windows.Forms.MessageBox.Show(this, "You must enter whole numbers for the time steps before continuing.");
+				return;
+			}
 			// Save region data
 			double[,] regions = new double[this.fgRegions.Rows.Count-1, 7];
 			for (int i = 1; i<this.fgRegions.Rows.Count; i++) {
@@ -1088,7 +1100,6 @@ namespace Spatial {
 			for (int i = 1; i<fgRegions.Rows.Count; i++) {
 				regionNames[i-1] = fgRegions[i, 0].ToString();
 			}
-			m_Layer.SetRegionNames(regionNames);
 
 			SpatialEngine.PlotLayerPopulationHistoryPieGraph testLayer = new SpatialEngine.PlotLayerPopulationHistoryPieGraph(this.txtName.Text.Trim(), m_PopIndex, m_PrjRef, Convert.ToInt32(txtTimeStepStart.Text), Convert.ToInt32(txtTimeStepEnd.Text), Convert.ToInt32(cboSize.Text), regions, regionNames, GetTitlePosition(), m_TitleFont, btnTitleColor.BackColor, GetLabelType(), m_LabelFont, btnLabelColor.BackColor);
 			
@@ -1137,6 +1148,12 @@ namespace Spatial {
 
 		private void btnColorDel_Click(object sender, System.EventArgs e) {
 			this.vsColor.RemoveItem(this.vsColor.Row);
+			// The rows that moved up take the styles named after their new row indexes, keeping
+			// the colours they showed.
+			for (int i = 0; i<this.vsColor.Rows.Count; i++) {
+				this.vsColor.Styles[i.ToString()].BackColor = this.vsColor.GetCellStyle(i, 0).BackColor;
+				this.vsColor.SetCellStyle(i, 0, this.vsColor.Styles[i.ToString()]);
+			}
 			DrawNodePreview();
 		}
 

@@ -282,6 +282,7 @@ namespace Spatial
 
 			// Removes the current row, not necessarily the last one.
 			fgRegions.RemoveItem( fgRegions.Row );
+			DrawPreview();
 		}
 
 		private void DrawPreview()
@@ -289,6 +290,8 @@ namespace Spatial
 			// Only the header row is left, so there is nothing to draw.
 			if( fgRegions.Rows.Count < 2)
 			{
+				if (picNodePreview.Image != null)
+					picNodePreview.Image.Dispose();
 				picNodePreview.Image = null;
 				return;
 			}
@@ -370,7 +373,9 @@ namespace Spatial
 
 				pen.Dispose();
 			}
-			picNodePreview.Image = Image.FromHbitmap(bmpTemp.GetHbitmap());
+			if (picNodePreview.Image != null)
+				picNodePreview.Image.Dispose();
+			picNodePreview.Image = new Bitmap(bmpTemp);
 
 			topRight.Dispose();
 			topLeft.Dispose();

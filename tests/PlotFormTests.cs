@@ -96,11 +96,14 @@ namespace Spatial.Tests
 		{
 			frmAddPlotLayer empty = new frmAddPlotLayer(new SpatialProject("e", m_Dir, ""));
 			Assert.False(F<RadioButton>(empty, "radioPopulationStaticDensity").Enabled);
+			Assert.False(F<Button>(empty, "cmdOK").Enabled);
 			SpatialProject noHistory = new SpatialProject("h", m_Dir, "");
 			noHistory.AddPopulation(new SPopulation(noHistory, "p", new int[] { 1 }, new int[] { 1 }, 5, 5));
 			frmAddPlotLayer pops = new frmAddPlotLayer(noHistory);
 			Assert.True(F<RadioButton>(pops, "radioPopulationStaticDensity").Enabled);
 			Assert.False(F<RadioButton>(pops, "radioPopulationHistoryPieGraph").Enabled);
+			// No landscapes: the disabled Landscape button is not the choice.
+			Assert.NotEqual(PlotTypes.PlotTypesEnum.ePlotTypeLandscape, pops.GetPlotLayerType());
 			Assert.True(F<RadioButton>(new frmAddPlotLayer(m_Prj), "radioPopulationHistoryPieGraph").Enabled);
 		}
 
@@ -231,6 +234,33 @@ namespace Spatial.Tests
 			Assert.Equal(20, Convert.ToInt32(regions[2, 4]));
 		}
 
+		private static void AssertDisposed(Image image)
+		{
+			Assert.Throws<ArgumentException>(() => image.Width);
+		}
+
+		[Fact]
+		public void PieGraphAndRegionEditorPreviews_ReleaseThePicturesTheyReplace()
+		{
+			frmPlotLayerPopulationHistoryPieGraph pie = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, NewPieLayer());
+			PictureBox piePicture = F<PictureBox>(pie, "picNodePreview");
+			Image old = piePicture.Image;
+			TestUtil.Click(pie, "cboSize_SelectedIndexChanged");
+			Assert.NotSame(old, piePicture.Image);
+			AssertDisposed(old);
+
+			frmRegionEditor editor = new frmRegionEditor(m_Prj, F<C1FlexGrid>(pie, "fgRegions"));
+			PictureBox regionPicture = F<PictureBox>(editor, "picNodePreview");
+			old = regionPicture.Image;
+			TestUtil.Click(editor, "cboBG_SelectedIndexChanged");
+			AssertDisposed(old);
+			old = regionPicture.Image;
+			TestUtil.Click(editor, "btnColorDel_Click");	// the only region
+			TestUtil.Click(editor, "cboBG_SelectedIndexChanged");
+			Assert.Null(regionPicture.Image);
+			AssertDisposed(old);
+		}
+
 		[Fact]
 		public void PieGraphDialog_OKStoresItsCriteriaAndColours()
 		{
@@ -259,6 +289,73 @@ namespace Spatial.Tests
 
 			Assert.Equal(DialogResult.OK, form.DialogResult);
 			Assert.Equal(1, layer.GetColorCriteria().GetNumCriteria());
+		}
+
+		/// <summary>
+		/// Runs a handler while a timer answers each modal window it shows (a message box or
+		/// dialog): with answer when one is given, else by closing it.
+		/// </summary>
+		private static void AnsweringModals(Action handler, Action<Form> answer = null)
+		{
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					foreach (Form f in Application.OpenForms)
+						if (f.Modal)
+						{
+							if (answer != null)
+								answer(f);
+							else
+								f.Close();
+							break;
+						}
+				};
+				timer.Start();
+				handler();
+			}
+		}
+
+		[Fact]
+		public void PieGraphDialog_PreviewLeavesTheLayerAsItIs()
+		{
+			PlotLayerPopulationHistoryPieGraph layer = NewPieLayer();
+			frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, layer);
+			F<C1FlexGrid>(form, "fgRegions")[1, 0] = "North";
+			AnsweringModals(() => TestUtil.Click(form, "btnPreview_Click"));
+			Assert.Equal("R1", layer.GetRegionNames()[0]);
+		}
+
+		[Fact]
+		public void PieGraphDialog_PreviewAndOK_RefuseATimeStepThatIsNoNumber()
+		{
+			PlotLayerPopulationHistoryPieGraph layer = NewPieLayer();
+			frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, layer);
+			F<TextBox>(form, "txtName").Text = "Renamed";
+			F<TextBox>(form, "txtTimeStepEnd").Text = "";
+			AnsweringModals(() => TestUtil.Click(form, "btnPreview_Click"));
+			AnsweringModals(() => TestUtil.Click(form, "cmdOK_Click"));
+			Assert.NotEqual(DialogResult.OK, form.DialogResult);
+			Assert.Equal("pie", layer.GetName());
+		}
+
+		[Fact]
+		public void PieGraphDialog_AfterARowIsDeleted_AnAddedRowLeavesTheOthersColours()
+		{
+			frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, NewPieLayer());
+			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
+			grid.Row = 0;
+			TestUtil.Click(form, "btnColorDel_Click");
+			AnsweringModals(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
+			{
+				F<TextBox>(crit, "txtValue").Text = "3";
+				TestUtil.Click(crit, "cmdOK_Click");
+			});
+
+			Assert.Equal(2, grid.Rows.Count);
+			Assert.Equal(Color.Green.ToArgb(), grid.GetCellStyle(0, 0).BackColor.ToArgb());
+			Assert.Equal(Color.Red.ToArgb(), grid.GetCellStyle(1, 0).BackColor.ToArgb());
 		}
 
 		[Fact]
