@@ -268,7 +268,7 @@ namespace Spatial.Tests
 				TestUtil.Call(frm, "ShowSubscape", 1);
 				Image shown = F<PictureBox>(frm, "picMain").Image;
 				TestUtil.Call(frm, "ShowSubscape", 0);
-				Assert.Throws<ArgumentException>(() => shown.Width);
+				TestUtil.AssertDisposed(shown);
 				F<ListView>(frm, "lvSubs").Items[0].Selected = true;
 				TestUtil.Click(frm, "btnSubscapeDel_Click");
 				Assert.Equal(1, main.Project().GetLandscape(0).GetNumSubscapes());
@@ -302,7 +302,7 @@ namespace Spatial.Tests
 				TestUtil.Call(frm, "ShowSubscape", 1);
 				Image shown = F<PictureBox>(frm, "picMain").Image;
 				TestUtil.Call(frm, "ShowSubscape", 0);
-				Assert.Throws<ArgumentException>(() => shown.Width);
+				TestUtil.AssertDisposed(shown);
 
 				// Deleting a grid shows the range of those left, and "undefined" when none is.
 				F<ListView>(frm, "lvSubs").Items[0].Selected = true;

@@ -67,30 +67,6 @@ namespace Spatial.Tests
 			return list;
 		}
 
-		/// <summary>
-		/// Runs the handler, which opens a modal dialog of type T; a timer answers that dialog once it
-		/// is shown.
-		/// </summary>
-		private static void Answer<T>(Action handler, Action<T> answer) where T : Form
-		{
-			using (Timer timer = new Timer())
-			{
-				timer.Interval = 50;
-				timer.Tick += delegate
-				{
-					foreach (Form f in Application.OpenForms)
-						if (f is T && f.Visible)
-						{
-							timer.Stop();
-							answer((T)f);
-							return;
-						}
-				};
-				timer.Start();
-				handler();
-			}
-		}
-
 		[Fact]
 		public void AddLayerDialog_OffersOnlyTheTypesThatHaveData()
 		{
@@ -234,11 +210,6 @@ namespace Spatial.Tests
 			Assert.Equal(20, Convert.ToInt32(regions[2, 4]));
 		}
 
-		private static void AssertDisposed(Image image)
-		{
-			Assert.Throws<ArgumentException>(() => image.Width);
-		}
-
 		[Fact]
 		public void PieGraphAndRegionEditorPreviews_ReleaseThePicturesTheyReplace()
 		{
@@ -247,18 +218,18 @@ namespace Spatial.Tests
 			Image old = piePicture.Image;
 			TestUtil.Click(pie, "cboSize_SelectedIndexChanged");
 			Assert.NotSame(old, piePicture.Image);
-			AssertDisposed(old);
+			TestUtil.AssertDisposed(old);
 
 			frmRegionEditor editor = new frmRegionEditor(m_Prj, F<C1FlexGrid>(pie, "fgRegions"));
 			PictureBox regionPicture = F<PictureBox>(editor, "picNodePreview");
 			old = regionPicture.Image;
 			TestUtil.Click(editor, "cboBG_SelectedIndexChanged");
-			AssertDisposed(old);
+			TestUtil.AssertDisposed(old);
 			old = regionPicture.Image;
 			TestUtil.Click(editor, "btnColorDel_Click");	// the only region
 			TestUtil.Click(editor, "cboBG_SelectedIndexChanged");
 			Assert.Null(regionPicture.Image);
-			AssertDisposed(old);
+			TestUtil.AssertDisposed(old);
 		}
 
 		[Fact]
@@ -291,39 +262,13 @@ namespace Spatial.Tests
 			Assert.Equal(1, layer.GetColorCriteria().GetNumCriteria());
 		}
 
-		/// <summary>
-		/// Runs a handler while a timer answers each modal window it shows (a message box or
-		/// dialog): with answer when one is given, else by closing it.
-		/// </summary>
-		private static void AnsweringModals(Action handler, Action<Form> answer = null)
-		{
-			using (Timer timer = new Timer())
-			{
-				timer.Interval = 200;
-				timer.Tick += delegate
-				{
-					foreach (Form f in Application.OpenForms)
-						if (f.Modal)
-						{
-							if (answer != null)
-								answer(f);
-							else
-								f.Close();
-							break;
-						}
-				};
-				timer.Start();
-				handler();
-			}
-		}
-
 		[Fact]
 		public void PieGraphDialog_PreviewLeavesTheLayerAsItIs()
 		{
 			PlotLayerPopulationHistoryPieGraph layer = NewPieLayer();
 			frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, layer);
 			F<C1FlexGrid>(form, "fgRegions")[1, 0] = "North";
-			AnsweringModals(() => TestUtil.Click(form, "btnPreview_Click"));
+			TestUtil.AnsweringModals(() => TestUtil.Click(form, "btnPreview_Click"));
 			Assert.Equal("R1", layer.GetRegionNames()[0]);
 		}
 
@@ -334,8 +279,8 @@ namespace Spatial.Tests
 			frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_Prj, layer);
 			F<TextBox>(form, "txtName").Text = "Renamed";
 			F<TextBox>(form, "txtTimeStepEnd").Text = "";
-			AnsweringModals(() => TestUtil.Click(form, "btnPreview_Click"));
-			AnsweringModals(() => TestUtil.Click(form, "cmdOK_Click"));
+			TestUtil.AnsweringModals(() => TestUtil.Click(form, "btnPreview_Click"));
+			TestUtil.AnsweringModals(() => TestUtil.Click(form, "cmdOK_Click"));
 			Assert.NotEqual(DialogResult.OK, form.DialogResult);
 			Assert.Equal("pie", layer.GetName());
 		}
@@ -347,7 +292,7 @@ namespace Spatial.Tests
 			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
 			grid.Row = 0;
 			TestUtil.Click(form, "btnColorDel_Click");
-			AnsweringModals(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
+			TestUtil.AnsweringModals<frmCriteria>(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
 			{
 				F<TextBox>(crit, "txtValue").Text = "3";
 				TestUtil.Click(crit, "cmdOK_Click");
@@ -398,7 +343,7 @@ namespace Spatial.Tests
 			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
 			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
 			string seeded = null;
-			Answer<frmCriteria>(() => TestUtil.Call(form, "vsColor_CellButtonClick", grid, new RowColEventArgs(1, 2)), crit =>
+			TestUtil.AnsweringModals<frmCriteria>(() => TestUtil.Call(form, "vsColor_CellButtonClick", grid, new RowColEventArgs(1, 2)), crit =>
 			{
 				seeded = F<ComboBox>(crit, "cboVariable").Text + " " + F<TextBox>(crit, "txtValue").Text;
 				F<ComboBox>(crit, "cboVariable").Text = "X";
@@ -423,7 +368,7 @@ namespace Spatial.Tests
 			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
 			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
 			F<GroupBox>(form, "groupBox4").Enabled = true;
-			Answer<frmCriteria>(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
+			TestUtil.AnsweringModals<frmCriteria>(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
 			{
 				F<ComboBox>(crit, "cboVariable").Text = "X";
 				F<TextBox>(crit, "txtValue").Text = "5";
@@ -452,19 +397,14 @@ namespace Spatial.Tests
 			F<GroupBox>(form, "groupBox4").Enabled = true;
 			grid.Row = 2;
 			TestUtil.Click(form, "btnColorDel_Click");
-			Answer<frmCriteria>(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
+			TestUtil.AnsweringModals<frmCriteria>(() => TestUtil.Click(form, "btnColorAdd_Click"), crit =>
 			{
 				F<ComboBox>(crit, "cboVariable").Text = "Y";
 				F<TextBox>(crit, "txtValue").Text = "5";
 				TestUtil.Click(crit, "cmdOK_Click");
 			});
 			// The colour dialog's OK without a pick gives black.
-			Answer<Form>(() => TestUtil.Call(form, "vsColor_CellButtonClick", grid, new RowColEventArgs(2, 0)), dlg =>
-			{
-				foreach (Control c in dlg.Controls)
-					if (c is Button && c.Text == "OK")
-						((Button)c).PerformClick();
-			});
+			TestUtil.Answering(() => TestUtil.Call(form, "vsColor_CellButtonClick", grid, new RowColEventArgs(2, 0)), "OK");
 			TestUtil.Click(form, "cmdOK_Click");
 
 			Assert.Equal(DialogResult.OK, form.DialogResult);
@@ -483,7 +423,7 @@ namespace Spatial.Tests
 			{
 				F<TextBox>(form, "txtRadius").Text = boxes[0];
 				F<TextBox>(form, "txtNumIndividuals").Text = boxes[1];
-				Answer<Form>(() => TestUtil.Click(form, "cmdOK_Click"), box => { reported++; box.Close(); });
+				TestUtil.AnsweringModals<Form>(() => TestUtil.Click(form, "cmdOK_Click"), box => { reported++; box.Close(); });
 			}
 
 			Assert.Equal(2, reported);

@@ -165,7 +165,7 @@ namespace Spatial.Tests
 			Image shown = picZoomRect.Image;
 			Mouse(view, "picView_MouseMove", MouseButtons.Left, picView.Width / 2 + 5, picView.Height / 2);
 			Assert.NotSame(shown, picZoomRect.Image);
-			Assert.Throws<ArgumentException>(() => shown.Width);
+			TestUtil.AssertDisposed(shown);
 			Mouse(view, "picView_MouseUp", MouseButtons.Left, picView.Width / 2, picView.Height / 2);
 			view.Close();
 			main.Dispose();

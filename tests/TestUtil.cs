@@ -66,33 +66,57 @@ namespace Spatial.Tests
 		}
 
 		/// <summary>
-		/// Runs the handler and answers each modal window it opens (Mono's message boxes and file
-		/// dialogs are Forms) with the next of the given buttons, or closes it when none is left;
-		/// returns the text of the last message box shown, or null when none was.
+		/// Runs the handler while a timer answers each modal window of type T it shows (Mono's
+		/// message boxes and file dialogs are Forms too): with answer when one is given, else by
+		/// closing it.
 		/// </summary>
-		public static string Answering(Action handler, params string[] buttons)
+		public static void AnsweringModals<T>(Action handler, Action<T> answer) where T : Form
 		{
-			string text = null;
-			int next = 0;
 			using (Timer timer = new Timer())
 			{
 				timer.Interval = 50;
 				timer.Tick += delegate
 				{
 					foreach (Form f in Application.OpenForms)
-						if (f.Modal)
+						if (f.Modal && f is T)
 						{
-							if (f.GetType().Name == "MessageBoxForm")
-								text = Field<string>(f, "msgbox_text");
-							Button b = next < buttons.Length ? FindButton(f, buttons[next++]) : null;
-							if (b != null) b.PerformClick(); else f.Close();
+							if (answer != null) answer((T)f); else f.Close();
 							return;
 						}
 				};
 				timer.Start();
 				handler();
 			}
+		}
+
+		public static void AnsweringModals(Action handler)
+		{
+			AnsweringModals<Form>(handler, null);
+		}
+
+		/// <summary>
+		/// Runs the handler and answers each modal window it opens with the next of the given
+		/// buttons, or closes it when none is left; returns the text of the last message box
+		/// shown, or null when none was.
+		/// </summary>
+		public static string Answering(Action handler, params string[] buttons)
+		{
+			string text = null;
+			int next = 0;
+			AnsweringModals<Form>(handler, f =>
+			{
+				if (f.GetType().Name == "MessageBoxForm")
+					text = Field<string>(f, "msgbox_text");
+				Button b = next < buttons.Length ? FindButton(f, buttons[next++]) : null;
+				if (b != null) b.PerformClick(); else f.Close();
+			});
 			return text;
+		}
+
+		/// <summary>A picture that was disposed can no longer tell its size.</summary>
+		public static void AssertDisposed(System.Drawing.Image image)
+		{
+			Xunit.Assert.Throws<ArgumentException>(() => image.Width);
 		}
 
 		private static Button FindButton(Control c, string text)
