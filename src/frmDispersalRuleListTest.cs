@@ -208,9 +208,11 @@ namespace Spatial
 				GraphicsUnit.Pixel, 
 				ia);
 
-			// The picture box receives a copy made through an HBITMAP, which is why bitmap can be
-			// disposed straight after.
-			pictureBox1.Image = Bitmap.FromHbitmap(bitmap.GetHbitmap());
+			// The picture box receives a managed copy, which is why bitmap can be disposed straight
+			// after; the previous picture is disposed first.
+			if (pictureBox1.Image != null)
+				pictureBox1.Image.Dispose();
+			pictureBox1.Image = new Bitmap(bitmap);
 
 			bitmap.Dispose();
 			g.Dispose();

@@ -156,13 +156,18 @@ namespace Spatial.Tests
 			using (frmDispersalRuleListTest t = new frmDispersalRuleListTest(m_Prj, 1))
 			{
 				Label top = TestUtil.Field<Label>(t, "lblProbMax");
-				Assert.NotNull(TestUtil.Field<PictureBox>(t, "pictureBox1").Image);
+				PictureBox pic = TestUtil.Field<PictureBox>(t, "pictureBox1");
+				Image before = pic.Image;
+				Assert.NotNull(before);
 				Assert.NotEqual("Prob = 0.125000", top.Text);
 				// With the wall checked only staying put remains: 0.20 / 8 in each direction.
 				C1FlexGrid rules = TestUtil.Field<C1FlexGrid>(t, "fgRules");
 				rules[1, 0] = true;
 				TestUtil.Call(t, "fgRules_AfterEdit", rules, new RowColEventArgs(1, 0));
 				Assert.Equal("Prob = 0.125000", top.Text);
+				// Each redraw releases the picture it replaces.
+				Assert.NotSame(before, pic.Image);
+				Assert.Throws<ArgumentException>(() => before.Width);
 			}
 		}
 
