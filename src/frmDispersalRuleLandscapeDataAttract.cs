@@ -360,6 +360,11 @@ namespace Spatial
 				MessageBox.Show(this, "You must select a name for this rule.");
 				return;
 			}
+			if (cboLandscape.SelectedItem == null)
+			{
+				MessageBox.Show(this, "The project has no data landscape for this rule.");
+				return;
+			}
 
 			m_Rule.SetName(txtName.Text.Trim());
 
@@ -479,6 +484,8 @@ namespace Spatial
 		/// </summary>
 		private void btnRangeDefaults_Click(object sender, System.EventArgs e)
 		{
+			if (cboLandscape.SelectedItem == null)
+				return;
 			txtSourceMin.Text = ((SpatialEngine.LandscapeData)m_Project.GetLandscape(cboLandscape.SelectedItem.ToString())).GetMinVal().ToString();
 			txtSourceMax.Text = ((SpatialEngine.LandscapeData)m_Project.GetLandscape(cboLandscape.SelectedItem.ToString())).GetMaxVal().ToString();
 			txtTargetMin.Text = "-1.0";

@@ -299,6 +299,12 @@ namespace Spatial.Tests
 			}
 			using (frmAddRule add = new frmAddRule(prj, -1))
 				Assert.True(TestUtil.Field<RadioButton>(add, "radioPopulation").Checked);
+			// Opened on such a project, the attract dialog's Defaults has no value range to take.
+			using (frmDispersalRuleLandscapeDataAttract d = new frmDispersalRuleLandscapeDataAttract(prj, new DispersalRuleLandscapeDataAttract(prj)))
+			{
+				TestUtil.Click(d, "btnRangeDefaults_Click");
+				Assert.Equal("10", TestUtil.Field<TextBox>(d, "txtSourceMin").Text);
+			}
 		}
 
 		[Fact]
