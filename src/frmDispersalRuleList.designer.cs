@@ -698,6 +698,17 @@ namespace Spatial
                 } while (line != null);
                 sr.Close();
                 
+                double number;
+                bool numbers = values.Count > 0;
+                for (int i = 0; i < values.Count; i++)
+                    numbers = numbers && double.TryParse(values[i], out number);
+                if (!numbers)
+                {
+                    MessageBox.Show(this, "Please specify a file with one probability on each line.");
+                    dlg.Dispose();
+                    return;
+                }
+                
                 txtMaxDist.Text = (values.Count - 1).ToString();
                 txtMaxDist_Validated(null, null);
                 

@@ -83,6 +83,37 @@ namespace Spatial.Tests
 			return add.GetRules();
 		}
 
+		/// <summary>
+		/// Runs a handler while a timer answers the modal dialogs it opens: a file dialog is given
+		/// the file and Open, a message box is closed. Returns the messages shown.
+		/// </summary>
+		private static System.Collections.Generic.List<string> Answering(string file, Action handler)
+		{
+			System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 100;
+				timer.Tick += delegate
+				{
+					foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+						if (f.GetType().Name == "DialogForm")
+						{
+							object dlg = TestUtil.Field<object>(f, "owner");
+							TestUtil.Field<ComboBox>(dlg, "fileNameComboBox").Text = file;
+							TestUtil.Field<Button>(dlg, "openSaveButton").PerformClick();
+						}
+						else if (f.GetType().Name == "MessageBoxForm")
+						{
+							messages.Add(TestUtil.Field<string>(f, "msgbox_text"));
+							f.Close();
+						}
+				};
+				timer.Start();
+				handler();
+			}
+			return messages;
+		}
+
 		[Fact]
 		public void SimulateMovesTheIncludedPopulationsAndReportsOnTheLabel()
 		{
@@ -141,6 +172,13 @@ namespace Spatial.Tests
 
 				// The edits stay in the dialog's copy until the simulator takes it after OK.
 				Assert.Equal(11, m_Prj.GetSimulationInfo().GetRuleList(0).GetDefaultLoactionProbs().Length);
+
+				// From File: a file with a line that is no number is refused and changes nothing.
+				string file = Path.Combine(m_Dir, "probs.txt");
+				File.WriteAllText(file, "0.5\nabc\n0.5\n");
+				Assert.Single(Answering(file, () => TestUtil.Click(f, "btnFromFile_Click")));
+				Assert.Equal("12", TestUtil.Field<TextBox>(f, "txtMaxDist").Text);
+				Assert.Equal(13, list.GetDefaultLoactionProbs().Length);
 			}
 		}
 
