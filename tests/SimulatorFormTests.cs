@@ -337,11 +337,15 @@ namespace Spatial.Tests
 			}
 			using (frmAddRule add = new frmAddRule(prj, -1))
 				Assert.True(TestUtil.Field<RadioButton>(add, "radioPopulation").Checked);
-			// Opened on such a project, the attract dialog's Defaults has no value range to take.
+			// Opened on such a project, the attract dialog's Defaults has no value range to take,
+			// and OK says there is no data landscape.
 			using (frmDispersalRuleLandscapeDataAttract d = new frmDispersalRuleLandscapeDataAttract(prj, new DispersalRuleLandscapeDataAttract(prj)))
 			{
 				TestUtil.Click(d, "btnRangeDefaults_Click");
 				Assert.Equal("10", TestUtil.Field<TextBox>(d, "txtSourceMin").Text);
+				SetText(d, "txtName", "attract");
+				Assert.Single(Answering(null, () => TestUtil.Click(d, "cmdOK_Click")));
+				Assert.NotEqual(DialogResult.OK, d.DialogResult);
 			}
 		}
 
