@@ -413,9 +413,10 @@ namespace Spatial
 					sum += Convert.ToDouble(fgDefaultProbs[1, i]);
 				
 				SizeF sz = g.MeasureString("Error: Probabilities sum to " + sum.ToString("0.0000"), errFont);
-				g.DrawString("Error: Probabilities sum to " + sum.ToString("0.0000"), new Font("Arial", 16), errBr, Convert.ToSingle(picDefaultProbs.Width) / 2 - sz.Width / 2, Convert.ToSingle(picDefaultProbs.Height) / 2 - sz.Height / 2);
+				g.DrawString("Error: Probabilities sum to " + sum.ToString("0.0000"), errFont, errBr, Convert.ToSingle(picDefaultProbs.Width) / 2 - sz.Width / 2, Convert.ToSingle(picDefaultProbs.Height) / 2 - sz.Height / 2);
 				
 				errBr.Dispose();
+				errFont.Dispose();
 			}
 			else
 			{
@@ -463,9 +464,12 @@ namespace Spatial
 				axesPen.Dispose();
 				br.Dispose();
 				brText.Dispose();
+				f.Dispose();
 			}
 
-			picDefaultProbs.Image = Image.FromHbitmap(b.GetHbitmap());
+			if (picDefaultProbs.Image != null)
+				picDefaultProbs.Image.Dispose();
+			picDefaultProbs.Image = new Bitmap(b);
 			g.Dispose();
 			b.Dispose();
 		}
