@@ -674,7 +674,7 @@ namespace Spatial
 					//this way you may lose some probability, but the row will always sum to 1.
 					int lastNonzeroIndex = fgDefaultProbs.Cols.Count - 1;
 				
-					while (lastNonzeroIndex > 0 && Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex - 1]) == 0) lastNonzeroIndex--;
+					while (lastNonzeroIndex > 0 && Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex]) == 0) lastNonzeroIndex--;
 				
 					fgDefaultProbs[1, lastNonzeroIndex] = Math.Round(Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex]) + (1.0 - sum), 4);
 				}
@@ -731,7 +731,7 @@ namespace Spatial
 					//this way you may lose some probability, but the row will always sum to 1.
 					int lastNonzeroIndex = fgDefaultProbs.Cols.Count - 1;
 				
-					while (lastNonzeroIndex > 0 && Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex - 1]) == 0) lastNonzeroIndex--;
+					while (lastNonzeroIndex > 0 && Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex]) == 0) lastNonzeroIndex--;
 				
 					fgDefaultProbs[1, lastNonzeroIndex] = Math.Round(Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex]) + (1.0 - sum), 4);
 				}
