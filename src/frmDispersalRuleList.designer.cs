@@ -413,9 +413,10 @@ namespace Spatial
 					sum += Convert.ToDouble(fgDefaultProbs[1, i]);
 				
 				SizeF sz = g.MeasureString("Error: Probabilities sum to " + sum.ToString("0.0000"), errFont);
-				g.DrawString("Error: Probabilities sum to " + sum.ToString("0.0000"), new Font("Arial", 16), errBr, Convert.ToSingle(picDefaultProbs.Width) / 2 - sz.Width / 2, Convert.ToSingle(picDefaultProbs.Height) / 2 - sz.Height / 2);
+				g.DrawString("Error: Probabilities sum to " + sum.ToString("0.0000"), errFont, errBr, Convert.ToSingle(picDefaultProbs.Width) / 2 - sz.Width / 2, Convert.ToSingle(picDefaultProbs.Height) / 2 - sz.Height / 2);
 				
 				errBr.Dispose();
+				errFont.Dispose();
 			}
 			else
 			{
@@ -463,9 +464,12 @@ namespace Spatial
 				axesPen.Dispose();
 				br.Dispose();
 				brText.Dispose();
+				f.Dispose();
 			}
 
-			picDefaultProbs.Image = Image.FromHbitmap(b.GetHbitmap());
+			if (picDefaultProbs.Image != null)
+				picDefaultProbs.Image.Dispose();
+			picDefaultProbs.Image = new Bitmap(b);
 			g.Dispose();
 			b.Dispose();
 		}
@@ -670,7 +674,7 @@ namespace Spatial
 					//this way you may lose some probability, but the row will always sum to 1.
 					int lastNonzeroIndex = fgDefaultProbs.Cols.Count - 1;
 				
-					while (lastNonzeroIndex > 0 && Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex - 1]) == 0) lastNonzeroIndex--;
+					while (lastNonzeroIndex > 0 && Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex]) == 0) lastNonzeroIndex--;
 				
 					fgDefaultProbs[1, lastNonzeroIndex] = Math.Round(Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex]) + (1.0 - sum), 4);
 				}
@@ -698,6 +702,17 @@ namespace Spatial
                 } while (line != null);
                 sr.Close();
                 
+                double number;
+                bool numbers = values.Count > 0;
+                for (int i = 0; i < values.Count; i++)
+                    numbers = numbers && double.TryParse(values[i], out number);
+                if (!numbers)
+                {
+                    MessageBox.Show(this, "Please specify a file with one probability on each line.");
+                    dlg.Dispose();
+                    return;
+                }
+                
                 txtMaxDist.Text = (values.Count - 1).ToString();
                 txtMaxDist_Validated(null, null);
                 
@@ -716,7 +731,7 @@ namespace Spatial
 					//this way you may lose some probability, but the row will always sum to 1.
 					int lastNonzeroIndex = fgDefaultProbs.Cols.Count - 1;
 				
-					while (lastNonzeroIndex > 0 && Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex - 1]) == 0) lastNonzeroIndex--;
+					while (lastNonzeroIndex > 0 && Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex]) == 0) lastNonzeroIndex--;
 				
 					fgDefaultProbs[1, lastNonzeroIndex] = Math.Round(Convert.ToDouble(fgDefaultProbs[1, lastNonzeroIndex]) + (1.0 - sum), 4);
 				}

@@ -83,6 +83,37 @@ namespace Spatial.Tests
 			return add.GetRules();
 		}
 
+		/// <summary>
+		/// Runs a handler while a timer answers the modal dialogs it opens: a file dialog is given
+		/// the file and Open, a message box is closed. Returns the messages shown.
+		/// </summary>
+		private static System.Collections.Generic.List<string> Answering(string file, Action handler)
+		{
+			System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 100;
+				timer.Tick += delegate
+				{
+					foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+						if (f.GetType().Name == "DialogForm")
+						{
+							object dlg = TestUtil.Field<object>(f, "owner");
+							TestUtil.Field<ComboBox>(dlg, "fileNameComboBox").Text = file;
+							TestUtil.Field<Button>(dlg, "openSaveButton").PerformClick();
+						}
+						else if (f.GetType().Name == "MessageBoxForm")
+						{
+							messages.Add(TestUtil.Field<string>(f, "msgbox_text"));
+							f.Close();
+						}
+				};
+				timer.Start();
+				handler();
+			}
+			return messages;
+		}
+
 		[Fact]
 		public void SimulateMovesTheIncludedPopulationsAndReportsOnTheLabel()
 		{
@@ -141,6 +172,13 @@ namespace Spatial.Tests
 
 				// The edits stay in the dialog's copy until the simulator takes it after OK.
 				Assert.Equal(11, m_Prj.GetSimulationInfo().GetRuleList(0).GetDefaultLoactionProbs().Length);
+
+				// From File: a file with a line that is no number is refused and changes nothing.
+				string file = Path.Combine(m_Dir, "probs.txt");
+				File.WriteAllText(file, "0.5\nabc\n0.5\n");
+				Assert.Single(Answering(file, () => TestUtil.Click(f, "btnFromFile_Click")));
+				Assert.Equal("12", TestUtil.Field<TextBox>(f, "txtMaxDist").Text);
+				Assert.Equal(13, list.GetDefaultLoactionProbs().Length);
 			}
 		}
 
@@ -156,13 +194,18 @@ namespace Spatial.Tests
 			using (frmDispersalRuleListTest t = new frmDispersalRuleListTest(m_Prj, 1))
 			{
 				Label top = TestUtil.Field<Label>(t, "lblProbMax");
-				Assert.NotNull(TestUtil.Field<PictureBox>(t, "pictureBox1").Image);
+				PictureBox pic = TestUtil.Field<PictureBox>(t, "pictureBox1");
+				Image before = pic.Image;
+				Assert.NotNull(before);
 				Assert.NotEqual("Prob = 0.125000", top.Text);
 				// With the wall checked only staying put remains: 0.20 / 8 in each direction.
 				C1FlexGrid rules = TestUtil.Field<C1FlexGrid>(t, "fgRules");
 				rules[1, 0] = true;
 				TestUtil.Call(t, "fgRules_AfterEdit", rules, new RowColEventArgs(1, 0));
 				Assert.Equal("Prob = 0.125000", top.Text);
+				// Each redraw releases the picture it replaces.
+				Assert.NotSame(before, pic.Image);
+				Assert.Throws<ArgumentException>(() => before.Width);
 			}
 		}
 
@@ -294,6 +337,16 @@ namespace Spatial.Tests
 			}
 			using (frmAddRule add = new frmAddRule(prj, -1))
 				Assert.True(TestUtil.Field<RadioButton>(add, "radioPopulation").Checked);
+			// Opened on such a project, the attract dialog's Defaults has no value range to take,
+			// and OK says there is no data landscape.
+			using (frmDispersalRuleLandscapeDataAttract d = new frmDispersalRuleLandscapeDataAttract(prj, new DispersalRuleLandscapeDataAttract(prj)))
+			{
+				TestUtil.Click(d, "btnRangeDefaults_Click");
+				Assert.Equal("10", TestUtil.Field<TextBox>(d, "txtSourceMin").Text);
+				SetText(d, "txtName", "attract");
+				Assert.Single(Answering(null, () => TestUtil.Click(d, "cmdOK_Click")));
+				Assert.NotEqual(DialogResult.OK, d.DialogResult);
+			}
 		}
 
 		[Fact]
