@@ -84,33 +84,26 @@ namespace Spatial.Tests
 		}
 
 		/// <summary>
-		/// Runs a handler while a timer answers the modal dialogs it opens: a file dialog is given
+		/// Runs a handler while the modal dialogs it opens are answered: a file dialog is given
 		/// the file and Open, a message box is closed. Returns the messages shown.
 		/// </summary>
 		private static System.Collections.Generic.List<string> Answering(string file, Action handler)
 		{
 			System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
-			using (Timer timer = new Timer())
+			TestUtil.AnsweringModals<Form>(handler, f =>
 			{
-				timer.Interval = 100;
-				timer.Tick += delegate
+				if (f.GetType().Name == "DialogForm")
 				{
-					foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
-						if (f.GetType().Name == "DialogForm")
-						{
-							object dlg = TestUtil.Field<object>(f, "owner");
-							TestUtil.Field<ComboBox>(dlg, "fileNameComboBox").Text = file;
-							TestUtil.Field<Button>(dlg, "openSaveButton").PerformClick();
-						}
-						else if (f.GetType().Name == "MessageBoxForm")
-						{
-							messages.Add(TestUtil.Field<string>(f, "msgbox_text"));
-							f.Close();
-						}
-				};
-				timer.Start();
-				handler();
-			}
+					object dlg = TestUtil.Field<object>(f, "owner");
+					TestUtil.Field<ComboBox>(dlg, "fileNameComboBox").Text = file;
+					TestUtil.Field<Button>(dlg, "openSaveButton").PerformClick();
+				}
+				else
+				{
+					messages.Add(TestUtil.Field<string>(f, "msgbox_text"));
+					f.Close();
+				}
+			});
 			return messages;
 		}
 
@@ -205,7 +198,7 @@ namespace Spatial.Tests
 				Assert.Equal("Prob = 0.125000", top.Text);
 				// Each redraw releases the picture it replaces.
 				Assert.NotSame(before, pic.Image);
-				Assert.Throws<ArgumentException>(() => before.Width);
+				TestUtil.AssertDisposed(before);
 			}
 		}
 
@@ -344,7 +337,7 @@ namespace Spatial.Tests
 				TestUtil.Click(d, "btnRangeDefaults_Click");
 				Assert.Equal("10", TestUtil.Field<TextBox>(d, "txtSourceMin").Text);
 				SetText(d, "txtName", "attract");
-				Assert.Single(Answering(null, () => TestUtil.Click(d, "cmdOK_Click")));
+				Assert.Equal("The project has no data landscape for this rule.", TestUtil.Answering(() => TestUtil.Click(d, "cmdOK_Click")));
 				Assert.NotEqual(DialogResult.OK, d.DialogResult);
 			}
 		}
