@@ -237,6 +237,14 @@ namespace Spatial.Tests
 				TestUtil.Click(main, "btnOpenSimulator_Click");
 		}
 
+		private static void ShowingASubscapeReleasesThePictureBefore(frmLandscape frm)
+		{
+			TestUtil.Call(frm, "ShowSubscape", 1);
+			Image shown = F<PictureBox>(frm, "picMain").Image;
+			TestUtil.Call(frm, "ShowSubscape", 0);
+			TestUtil.AssertDisposed(shown);
+		}
+
 		[Fact]
 		public void J7_PictureLandscape_AddThenDeleteASubscape_UpdatesTheMainList()
 		{
@@ -264,11 +272,7 @@ namespace Spatial.Tests
 				TestUtil.Click(main, "btnLandscapesOpen_Click");
 				frm = (frmLandscapePicture)F<ArrayList>(main, "m_LandscapeForms")[0];
 				Assert.Equal(2, F<ListView>(frm, "lvSubs").Items.Count);
-				// Showing another subscape releases the picture shown before.
-				TestUtil.Call(frm, "ShowSubscape", 1);
-				Image shown = F<PictureBox>(frm, "picMain").Image;
-				TestUtil.Call(frm, "ShowSubscape", 0);
-				TestUtil.AssertDisposed(shown);
+				ShowingASubscapeReleasesThePictureBefore(frm);
 				F<ListView>(frm, "lvSubs").Items[0].Selected = true;
 				TestUtil.Click(frm, "btnSubscapeDel_Click");
 				Assert.Equal(1, main.Project().GetLandscape(0).GetNumSubscapes());
@@ -299,10 +303,7 @@ namespace Spatial.Tests
 				Assert.Equal(4f, Convert.ToSingle(F<C1FlexGrid>(frm, "fgData")[1, 1]));
 				Assert.Equal(Color.Black.ToArgb(), F<Button>(frm, "btnNoData").BackColor.ToArgb());
 				F<TabControl>(frm, "tabDisplay").SelectedTab = F<TabPage>(frm, "tabPagePicture");
-				TestUtil.Call(frm, "ShowSubscape", 1);
-				Image shown = F<PictureBox>(frm, "picMain").Image;
-				TestUtil.Call(frm, "ShowSubscape", 0);
-				TestUtil.AssertDisposed(shown);
+				ShowingASubscapeReleasesThePictureBefore(frm);
 
 				// Deleting a grid shows the range of those left, and "undefined" when none is.
 				F<ListView>(frm, "lvSubs").Items[0].Selected = true;
