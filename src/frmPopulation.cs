@@ -657,11 +657,10 @@ namespace Spatial
         {
             // Only a whole number is a valid width. Other text is refused with a message, and the
             // stored width is shown again.
-            try
-            {
-                m_Population.SetBoundsX(Convert.ToInt32(txtMaxWidth.Text));
-            }
-            catch
+            int bound;
+            if (int.TryParse(txtMaxWidth.Text, out bound))
+                m_Population.SetBoundsX(bound);
+            else
             {
                 MessageBox.Show(this, "Please enter a whole number.");
                 txtMaxWidth.Text = m_Population.GetBoundsX().ToString();
@@ -672,11 +671,10 @@ namespace Spatial
         {
             // Only a whole number is a valid height. Other text is refused with a message, and the
             // stored height is shown again.
-            try
-            {
-                m_Population.SetBoundsY(Convert.ToInt32(txtHeight.Text));
-            }
-            catch
+            int bound;
+            if (int.TryParse(txtHeight.Text, out bound))
+                m_Population.SetBoundsY(bound);
+            else
             {
                 MessageBox.Show(this, "Please enter a whole number.");
                 txtHeight.Text = m_Population.GetBoundsY().ToString();
