@@ -303,10 +303,16 @@ namespace Spatial.Tests
 			Assert.Equal(Color.Red.ToArgb(), grid.GetCellStyle(1, 0).BackColor.ToArgb());
 		}
 
+		/// <summary>A density layer with green and red gradient ends, radius 10 and 10 individuals.</summary>
+		private PlotLayerPopulationStaticDensity NewDensityLayer()
+		{
+			return new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+		}
+
 		[Fact]
 		public void DensityDialog_GridGivesButtonsBesideTheCount_AndOKStoresCriteriaAndColours()
 		{
-			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			PlotLayerPopulationStaticDensity layer = NewDensityLayer();
 			layer.SetColorCriteria(new Color[] { Color.Red }, new int[] { 3 }, Criteria("X < 5"));
 			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
 			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
@@ -338,7 +344,7 @@ namespace Spatial.Tests
 		[Fact]
 		public void DensityDialog_CriteriaButtonEditsTheRowsCriterion()
 		{
-			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			PlotLayerPopulationStaticDensity layer = NewDensityLayer();
 			layer.SetColorCriteria(new Color[] { Color.Red }, new int[] { 3 }, Criteria("X < 5"));
 			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
 			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
@@ -364,7 +370,7 @@ namespace Spatial.Tests
 		[Fact]
 		public void DensityDialog_AddedCriterionTakesTheCountTypedInItsCell()
 		{
-			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			PlotLayerPopulationStaticDensity layer = NewDensityLayer();
 			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
 			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
 			F<GroupBox>(form, "groupBox4").Enabled = true;
@@ -390,7 +396,7 @@ namespace Spatial.Tests
 		[Fact]
 		public void DensityDialog_AfterAMiddleRowIsDeleted_AddAndColourKeepToTheirOwnRows()
 		{
-			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			PlotLayerPopulationStaticDensity layer = NewDensityLayer();
 			layer.SetColorCriteria(new Color[] { Color.Red, Color.Green, Color.Blue }, new int[] { 1, 2, 3 }, Criteria("X < 2", "X < 5", "X >= 5"));
 			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
 			C1FlexGrid grid = F<C1FlexGrid>(form, "vsColor");
@@ -415,7 +421,7 @@ namespace Spatial.Tests
 		[Fact]
 		public void DensityDialog_TextInTheRadiusOrIndividualsBox_IsReportedAndNothingSaved()
 		{
-			PlotLayerPopulationStaticDensity layer = new PlotLayerPopulationStaticDensity("d", 0, -1, m_Prj, Color.Green, Color.Red, false, 10, 10, false);
+			PlotLayerPopulationStaticDensity layer = NewDensityLayer();
 			frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_Prj, layer);
 			F<TextBox>(form, "txtName").Text = "Dense";
 			int reported = 0;
