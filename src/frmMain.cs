@@ -171,19 +171,19 @@ namespace Spatial
 			m_PopulationForms[popIndex] = null;
 		}
 
-		public void SetLandscapeClosed(int popIndex)
+		public void SetLandscapeClosed(int lndIndex)
 		{
-			m_LandscapeForms[popIndex] = null;
+			m_LandscapeForms[lndIndex] = null;
 		}
 
-		public void SetPlotClosed(int popIndex)
+		public void SetPlotClosed(int pIndex)
 		{
-			m_PlotForms[popIndex] = null;
+			m_PlotForms[pIndex] = null;
 		}
 
-		public void SetAnimationClosed(int popIndex)
+		public void SetAnimationClosed(int aIndex)
 		{
-			m_AnimationForms[popIndex] = null;
+			m_AnimationForms[aIndex] = null;
 		}
 
 		public ProgressBar GetProgressBar()
