@@ -838,7 +838,7 @@ namespace Spatial
 		{
 			m_Project.AddPopulation(frm.GetPopulation());
 			fgPops.Rows.Add();
-			fgPops[fgPops.Rows.Count-1,0] = ((Population)m_Project.GetPopulation(m_Project.NumPopulations()-1)).Name();
+			fgPops[fgPops.Rows.Count-1,0] = m_Project.GetPopulation(m_Project.NumPopulations()-1).Name();
 			grpPopulations.Text = "Populations (" + m_Project.NumPopulations().ToString() + ")";
 			m_PopulationForms.Add(frm);
 			frm.SetIndex(m_PopulationForms.Count-1);
@@ -982,7 +982,7 @@ namespace Spatial
 			for(int i=0; i<m_Project.NumPopulations(); i++)
 			{
 				m_PopulationForms.Add(null);
-				fgPops[i,0] = ((Population)m_Project.GetPopulation(i)).Name();
+				fgPops[i,0] = m_Project.GetPopulation(i).Name();
 			}
 
 			grpPlots.Text = "Plots (" + m_Project.NumPlots().ToString() + ")";
