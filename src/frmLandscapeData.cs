@@ -848,7 +848,7 @@ namespace Spatial
         /// </summary>
 		private void fgTransitions_AfterEdit(object sender, C1.Win.C1FlexGrid.RowColEventArgs e)
 		{
-			((SpatialEngine.Landscape)((SpatialEngine.LandscapeData)m_Landscape)).SetSubscapeTransitionPointsAt(e.Col - 1, Convert.ToInt32(fgTransitions[e.Row, e.Col]));
+			m_Landscape.SetSubscapeTransitionPointsAt(e.Col - 1, Convert.ToInt32(fgTransitions[e.Row, e.Col]));
 		}
 		#endregion
 	}

@@ -508,7 +508,7 @@ namespace Spatial
 
 		private void fgTransitions_AfterEdit(object sender, C1.Win.C1FlexGrid.RowColEventArgs e)
 		{
-			((SpatialEngine.Landscape)((LandscapePicture)m_Landscape)).SetSubscapeTransitionPointsAt(e.Col - 1, Convert.ToInt32(fgTransitions[e.Row, e.Col]));
+			m_Landscape.SetSubscapeTransitionPointsAt(e.Col - 1, Convert.ToInt32(fgTransitions[e.Row, e.Col]));
 		}
 
         #endregion
