@@ -108,10 +108,10 @@ namespace Spatial
                     // BuildCriteria returns a non-negative value that is reported to the user as
                     // the failing criteria; the dialog then stays open and the layer keeps all its
                     // settings, as the name, colours, radius and other values are saved below.
-                    int b1 = list.BuildCriteria(m_PrjRef.GetPopulation(m_PopIndex), cs);
-                    if (b1 >= 0)
+                    int critError = list.BuildCriteria(m_PrjRef.GetPopulation(m_PopIndex), cs);
+                    if (critError >= 0)
                     {
-                        MessageBox.Show(this, "There is an error in Color Criteria " + b1);
+                        MessageBox.Show(this, "There is an error in Color Criteria " + critError);
                         return;
                     }
 
@@ -202,10 +202,10 @@ namespace Spatial
                     }
 
                     var list = new IndividualCriteriaList();
-                    int b1 = list.BuildCriteria(m_PrjRef.GetPopulation(m_PopIndex), cs);
-                    if (b1 >= 0)
+                    int critError = list.BuildCriteria(m_PrjRef.GetPopulation(m_PopIndex), cs);
+                    if (critError >= 0)
                     {
-                        MessageBox.Show(this, "There is an error in Color Criteria " + b1);
+                        MessageBox.Show(this, "There is an error in Color Criteria " + critError);
                         return;
                     }
 
