@@ -148,8 +148,8 @@ namespace Spatial
 
 			m_SelectRect = new Rectangle(0, 0, 0, 0);
 
-			// Button 1 is the hand tool, which is enabled only while the view is zoomed in.
-			toolBar1.Buttons[1].Enabled = false; // zooming
+			// The hand tool is enabled only while the view is zoomed in.
+			toolBar1.Buttons[VIEWMODE_HAND].Enabled = false; // zooming
 		}
 
 		/// <summary> Clean up any resources being used. </summary>
@@ -720,7 +720,7 @@ namespace Spatial
 			}
 			else vscrMain.Visible = false;
 
-			toolBar1.Buttons[1].Enabled = ((m_ZoomScaleX > 1.0f) || (m_ZoomScaleY > 1.0f));
+			toolBar1.Buttons[VIEWMODE_HAND].Enabled = ((m_ZoomScaleX > 1.0f) || (m_ZoomScaleY > 1.0f));
 
 			// With showZoom set, this calls the layout handler directly to resize picView for the
 			// shown or hidden scroll bars and to redraw.
