@@ -955,8 +955,6 @@ namespace Spatial {
 		/// very end, so OK closes the form only after everything has been saved.
 		/// </summary>
 		private void cmdOK_Click(object sender, System.EventArgs e) {
-			const double SCALE_WIDTH = 648;
-			const double SCALE_HEIGHT = 336;
 			// A row count of 1 means only the header row, so no regions are defined.
 			if (this.fgRegions.Rows.Count == 1) {
 				System.Windows.Forms.MessageBox.Show(this, "You must define regions before continuing.");
@@ -979,12 +977,12 @@ namespace Spatial {
 			// Save region data
 			double[,] regions = new double[this.fgRegions.Rows.Count-1, 7];
 			for (int i = 1; i<this.fgRegions.Rows.Count; i++) {
-				regions[i-1, 0] = Convert.ToDouble(fgRegions[i, 2])/SCALE_WIDTH;
-				regions[i-1, 1] = Convert.ToDouble(fgRegions[i, 3])/SCALE_HEIGHT;
-				regions[i-1, 2] = Convert.ToDouble(fgRegions[i, 4])/SCALE_WIDTH;
-				regions[i-1, 3] = Convert.ToDouble(fgRegions[i, 5])/SCALE_HEIGHT;
-				regions[i-1, 5] = Convert.ToDouble(fgRegions[i, 6])/SCALE_WIDTH;
-				regions[i-1, 6] = Convert.ToDouble(fgRegions[i, 7])/SCALE_HEIGHT;
+				regions[i-1, 0] = Convert.ToDouble(fgRegions[i, 2])/REGION_EDIT_WIDTH;
+				regions[i-1, 1] = Convert.ToDouble(fgRegions[i, 3])/REGION_EDIT_HEIGHT;
+				regions[i-1, 2] = Convert.ToDouble(fgRegions[i, 4])/REGION_EDIT_WIDTH;
+				regions[i-1, 3] = Convert.ToDouble(fgRegions[i, 5])/REGION_EDIT_HEIGHT;
+				regions[i-1, 5] = Convert.ToDouble(fgRegions[i, 6])/REGION_EDIT_WIDTH;
+				regions[i-1, 6] = Convert.ToDouble(fgRegions[i, 7])/REGION_EDIT_HEIGHT;
 				if (fgRegions[i, 1].ToString().Equals("Rect")) {
 					regions[i-1, 4] = 0;
 				} else {
@@ -1064,8 +1062,6 @@ namespace Spatial {
 		/// It applies the same region and criteria checks as OK.
 		/// </summary>
 		private void btnPreview_Click(object sender, System.EventArgs e) {
-			const double SCALE_WIDTH = 648;
-			const double SCALE_HEIGHT = 336;
 			if (this.fgRegions.Rows.Count == 1) {
 				System.Windows.Forms.MessageBox.Show(this, "You must define regions before continuing.");
 				return;
@@ -1082,12 +1078,12 @@ namespace Spatial {
 			// Save region data
 			double[,] regions = new double[this.fgRegions.Rows.Count-1, 7];
 			for (int i = 1; i<this.fgRegions.Rows.Count; i++) {
-				regions[i-1, 0] = Convert.ToDouble(fgRegions[i, 2])/SCALE_WIDTH;
-				regions[i-1, 1] = Convert.ToDouble(fgRegions[i, 3])/SCALE_HEIGHT;
-				regions[i-1, 2] = Convert.ToDouble(fgRegions[i, 4])/SCALE_WIDTH;
-				regions[i-1, 3] = Convert.ToDouble(fgRegions[i, 5])/SCALE_HEIGHT;
-				regions[i-1, 5] = Convert.ToDouble(fgRegions[i, 6])/SCALE_WIDTH;
-				regions[i-1, 6] = Convert.ToDouble(fgRegions[i, 7])/SCALE_HEIGHT;
+				regions[i-1, 0] = Convert.ToDouble(fgRegions[i, 2])/REGION_EDIT_WIDTH;
+				regions[i-1, 1] = Convert.ToDouble(fgRegions[i, 3])/REGION_EDIT_HEIGHT;
+				regions[i-1, 2] = Convert.ToDouble(fgRegions[i, 4])/REGION_EDIT_WIDTH;
+				regions[i-1, 3] = Convert.ToDouble(fgRegions[i, 5])/REGION_EDIT_HEIGHT;
+				regions[i-1, 5] = Convert.ToDouble(fgRegions[i, 6])/REGION_EDIT_WIDTH;
+				regions[i-1, 6] = Convert.ToDouble(fgRegions[i, 7])/REGION_EDIT_HEIGHT;
 				if (fgRegions[i, 1].ToString().Equals("Rect")) {
 					regions[i-1, 4] = 0;
 				} else {
