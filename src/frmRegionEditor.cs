@@ -415,14 +415,14 @@ namespace Spatial
 			// reach. Lower rows win over higher ones. Setting Row fires RowColChange, which
 			// redraws.
 			for(int i = 1; i<fgRegions.Rows.Count; i++)
-				if(!(GetDistance(e.X, e.Y, Convert.ToInt32(fgRegions[i,6]), Convert.ToInt32(fgRegions[i,7])) >= 4))
+				if(GetDistance(e.X, e.Y, Convert.ToInt32(fgRegions[i,6]), Convert.ToInt32(fgRegions[i,7])) < 4)
 				{
 					m_RegionMoving = 0;
 					m_PieMoving = i;
 					fgRegions.Row = i;
 					break;
 				}
-				else if(!(GetDistance(e.X, e.Y, Convert.ToInt32(fgRegions[i,2]), Convert.ToInt32(fgRegions[i,3])) >= 4))
+				else if(GetDistance(e.X, e.Y, Convert.ToInt32(fgRegions[i,2]), Convert.ToInt32(fgRegions[i,3])) < 4)
 				{
 					m_RegionMoving = i;
 					fgRegions.Row = i;
