@@ -54,7 +54,7 @@ namespace Spatial
 				bool Test = false;
 				for( int Index = 0; Index < prjRef.NumPopulations(); Index ++ )
 				{
-					if( ( (BioLib.Population)prjRef.GetPopulation( Index ) ).NumTimeStepsSimulated() > 0 )
+					if( prjRef.GetPopulation( Index ).NumTimeStepsSimulated() > 0 )
 					{
 						Test = true;
 					}
