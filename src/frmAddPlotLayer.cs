@@ -51,17 +51,17 @@ namespace Spatial
 			//	If there is at least one population with history then display the radio button
 			if( prjRef.NumPopulations() > 0 )
 			{
-				bool Test = false;
+				bool HistoryFound = false;
 				for( int Index = 0; Index < prjRef.NumPopulations(); Index ++ )
 				{
 					if( prjRef.GetPopulation( Index ).NumTimeStepsSimulated() > 0 )
 					{
-						Test = true;
+						HistoryFound = true;
 					}
 				}
 				// Enabled when any population has simulated at least one time step; with none,
 				// history locations stay disabled.
-				radioPopulationHistoryLocations.Enabled = Test;
+				radioPopulationHistoryLocations.Enabled = HistoryFound;
 			}//End of if at least one population
 			radioPopulationHistoryPieGraph.Enabled = radioPopulationHistoryLocations.Enabled;
 			// With no data at all there is nothing to choose.
