@@ -115,7 +115,7 @@ namespace Spatial
         }
 
         ///<summary>Constructs a new Population form that manages the population in the supplied file.</summary>
-        public frmPopulation(SpatialEngine.SpatialProject prj, String fileLoation)
+        public frmPopulation(SpatialEngine.SpatialProject prj, String fileLocation)
         {
             //
             // Required for Windows Form Designer support
@@ -123,7 +123,7 @@ namespace Spatial
             InitializeComponent();
             m_TempIndividualName = null;
             m_Project = prj;
-            m_Population = new SpatialEngine.SPopulation(m_Project, fileLoation, false);
+            m_Population = new SpatialEngine.SPopulation(m_Project, fileLocation, false);
             if (!m_Population.Initialized())
             {
                 MessageBox.Show(this, "The population could not be created.");
@@ -133,7 +133,7 @@ namespace Spatial
         }
 
         ///<summary>Constructs a new Population form that manages the delineated population in the supplied file.</summary>
-        public frmPopulation(SpatialEngine.SpatialProject prj, string fileLoation, int numSkipLines, String charDelimit)
+        public frmPopulation(SpatialEngine.SpatialProject prj, string fileLocation, int numSkipLines, String charDelimit)
         {
             //
             // Required for Windows Form Designer support
@@ -141,7 +141,7 @@ namespace Spatial
             InitializeComponent();
             m_TempIndividualName = null;
             m_Project = prj;
-            m_Population = new SpatialEngine.SPopulation(m_Project, fileLoation, numSkipLines, charDelimit, false);
+            m_Population = new SpatialEngine.SPopulation(m_Project, fileLocation, numSkipLines, charDelimit, false);
             if (!m_Population.Initialized())
             {
                 MessageBox.Show(this, "The population could not be created.");
