@@ -533,7 +533,7 @@ namespace Spatial
             else lblTimeSteps.Text = "Not yet simulated.";
 
             //individual info
-            fgIndividuals.Rows.Count = Convert.ToInt32(m_Population.NumIndividuals()) + 1;
+            fgIndividuals.Rows.Count = m_Population.NumIndividuals() + 1;
             // There are three fixed columns, Name, X and Y, followed by one column per additional
             // variable.
             fgIndividuals.Cols.Count = 3 + m_Population.NumAdditionalVars();
@@ -547,7 +547,7 @@ namespace Spatial
                 fgIndividuals[i + 1, 1] = (m_Population.GetIndividual(i).GetX()).ToString();
                 fgIndividuals[i + 1, 2] = (m_Population.GetIndividual(i).GetY()).ToString();
                 for (int j = 0; j < m_Population.NumAdditionalVars(); j++)
-                    fgIndividuals[i + 1, j + 3] = m_Population.GetIndividual(Convert.ToInt32(i)).GetAddlVar(j).ToString();
+                    fgIndividuals[i + 1, j + 3] = m_Population.GetIndividual(i).GetAddlVar(j).ToString();
             }
             for (int i = 0; i < fgIndividuals.Cols.Count; i++)
             {
