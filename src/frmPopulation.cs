@@ -582,19 +582,19 @@ namespace Spatial
                 cboXYBasedOnPopulation.SelectedIndex = 0;
                 cboXYBasedOnPopulationVar.SelectedIndex = 0;
                 int xybasedonpop = m_Population.GetXYBasedOnPopulation();
-                int xybasedoninstance = m_Population.GetXYBasedOnPopulationVarIndex();
+                int xybasedonvar = m_Population.GetXYBasedOnPopulationVarIndex();
                 radioXYBasedOnPopulation.Enabled = true;
                 // Both stored indexes must be in range before they are shown. Any other value,
                 // including the -1 pair written by radioXY, falls back to plain X, Y locations.
                 if (xybasedonpop >= 0 && xybasedonpop < m_Project.NumPopulations() &&
-                    xybasedoninstance >= 0 && xybasedoninstance < m_Population.NumAdditionalVars())
+                    xybasedonvar >= 0 && xybasedonvar < m_Population.NumAdditionalVars())
                 {
                     // The stored index counts every population in the project, but the combo
                     // leaves out this one, so indexes at or above m_Index shift down by one. For
                     // example, with m_Index = 1 a stored 3 is combo entry 2.
                     if (xybasedonpop < m_Index) cboXYBasedOnPopulation.SelectedIndex = xybasedonpop;
                     else cboXYBasedOnPopulation.SelectedIndex = xybasedonpop - 1;
-                    cboXYBasedOnPopulationVar.SelectedIndex = xybasedoninstance;
+                    cboXYBasedOnPopulationVar.SelectedIndex = xybasedonvar;
                     radioXYBasedOnPopulation.Checked = true;
                 }
                 else radioXY.Checked = true;
