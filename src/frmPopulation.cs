@@ -115,7 +115,7 @@ namespace Spatial
         }
 
         ///<summary>Constructs a new Population form that manages the population in the supplied file.</summary>
-        public frmPopulation(SpatialEngine.SpatialProject prj, String fileLoation)
+        public frmPopulation(SpatialEngine.SpatialProject prj, String fileLocation)
         {
             //
             // Required for Windows Form Designer support
@@ -123,7 +123,7 @@ namespace Spatial
             InitializeComponent();
             m_TempIndividualName = null;
             m_Project = prj;
-            m_Population = new SpatialEngine.SPopulation(m_Project, fileLoation, false);
+            m_Population = new SpatialEngine.SPopulation(m_Project, fileLocation, false);
             if (!m_Population.Initialized())
             {
                 MessageBox.Show(this, "The population could not be created.");
@@ -133,7 +133,7 @@ namespace Spatial
         }
 
         ///<summary>Constructs a new Population form that manages the delineated population in the supplied file.</summary>
-        public frmPopulation(SpatialEngine.SpatialProject prj, string fileLoation, int numSkipLines, String charDelimit)
+        public frmPopulation(SpatialEngine.SpatialProject prj, string fileLocation, int numSkipLines, String charDelimit)
         {
             //
             // Required for Windows Form Designer support
@@ -141,7 +141,7 @@ namespace Spatial
             InitializeComponent();
             m_TempIndividualName = null;
             m_Project = prj;
-            m_Population = new SpatialEngine.SPopulation(m_Project, fileLoation, numSkipLines, charDelimit, false);
+            m_Population = new SpatialEngine.SPopulation(m_Project, fileLocation, numSkipLines, charDelimit, false);
             if (!m_Population.Initialized())
             {
                 MessageBox.Show(this, "The population could not be created.");
@@ -533,7 +533,7 @@ namespace Spatial
             else lblTimeSteps.Text = "Not yet simulated.";
 
             //individual info
-            fgIndividuals.Rows.Count = Convert.ToInt32(m_Population.NumIndividuals()) + 1;
+            fgIndividuals.Rows.Count = m_Population.NumIndividuals() + 1;
             // There are three fixed columns, Name, X and Y, followed by one column per additional
             // variable.
             fgIndividuals.Cols.Count = 3 + m_Population.NumAdditionalVars();
@@ -547,7 +547,7 @@ namespace Spatial
                 fgIndividuals[i + 1, 1] = (m_Population.GetIndividual(i).GetX()).ToString();
                 fgIndividuals[i + 1, 2] = (m_Population.GetIndividual(i).GetY()).ToString();
                 for (int j = 0; j < m_Population.NumAdditionalVars(); j++)
-                    fgIndividuals[i + 1, j + 3] = m_Population.GetIndividual(Convert.ToInt32(i)).GetAddlVar(j).ToString();
+                    fgIndividuals[i + 1, j + 3] = m_Population.GetIndividual(i).GetAddlVar(j).ToString();
             }
             for (int i = 0; i < fgIndividuals.Cols.Count; i++)
             {
@@ -582,19 +582,19 @@ namespace Spatial
                 cboXYBasedOnPopulation.SelectedIndex = 0;
                 cboXYBasedOnPopulationVar.SelectedIndex = 0;
                 int xybasedonpop = m_Population.GetXYBasedOnPopulation();
-                int xybasedoninstance = m_Population.GetXYBasedOnPopulationVarIndex();
+                int xybasedonvar = m_Population.GetXYBasedOnPopulationVarIndex();
                 radioXYBasedOnPopulation.Enabled = true;
                 // Both stored indexes must be in range before they are shown. Any other value,
                 // including the -1 pair written by radioXY, falls back to plain X, Y locations.
                 if (xybasedonpop >= 0 && xybasedonpop < m_Project.NumPopulations() &&
-                    xybasedoninstance >= 0 && xybasedoninstance < m_Population.NumAdditionalVars())
+                    xybasedonvar >= 0 && xybasedonvar < m_Population.NumAdditionalVars())
                 {
                     // The stored index counts every population in the project, but the combo
                     // leaves out this one, so indexes at or above m_Index shift down by one. For
                     // example, with m_Index = 1 a stored 3 is combo entry 2.
                     if (xybasedonpop < m_Index) cboXYBasedOnPopulation.SelectedIndex = xybasedonpop;
                     else cboXYBasedOnPopulation.SelectedIndex = xybasedonpop - 1;
-                    cboXYBasedOnPopulationVar.SelectedIndex = xybasedoninstance;
+                    cboXYBasedOnPopulationVar.SelectedIndex = xybasedonvar;
                     radioXYBasedOnPopulation.Checked = true;
                 }
                 else radioXY.Checked = true;
