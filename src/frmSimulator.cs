@@ -254,7 +254,7 @@ namespace Spatial
 			{
 				// Data rows start at 1 because row 0 holds the column captions; population i sits
 				// in row i + 1.
-				fgPops[ Index + 1, 0 ] = ( (BioLib.Population)m_Project.GetPopulation( Index ) ).Name();
+				fgPops[ Index + 1, 0 ] = m_Project.GetPopulation( Index ).Name();
 				fgPops[ Index + 1, 1 ] = Info.GetIncludedPopulation( Index );
 				fgPops[ Index + 1, 2 ] = Info.GetRuleList( Index ).NumRules();
 			}
