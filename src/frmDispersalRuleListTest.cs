@@ -110,7 +110,6 @@ namespace Spatial
 			// stays at 1000 and the fMax check below covers that case.
 			float fMin = 1000;
 			float fSumSeen = 0;
-			float[] locationProbs = m_RuleList.GetDefaultLoactionProbs();
 			for (int j = 0; j <= probabilities.GetUpperBound(0); j++)
 			{
 				for (int k = 0; k <= probabilities.GetUpperBound(1); k++)
