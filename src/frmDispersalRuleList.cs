@@ -32,7 +32,7 @@ namespace Spatial
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 		
-		public frmDispersalRuleList(SpatialEngine.SpatialProject prj, int populationIndex, SpatialEngine.DispersalRule[] newRule)
+		public frmDispersalRuleList(SpatialEngine.SpatialProject prj, int populationIndex, SpatialEngine.DispersalRule[] newRules)
 		{
 			InitializeComponent();
 
@@ -40,8 +40,8 @@ namespace Spatial
             m_PopIndex = populationIndex;
 			
 			m_RuleList = m_Project.GetSimulationInfo().GetRuleList(populationIndex).Copy();
-			float [] f = m_RuleList.GetDefaultLoactionProbs();
-			m_MaxDistance = f.Length - 1;
+			float [] probs = m_RuleList.GetDefaultLoactionProbs();
+			m_MaxDistance = probs.Length - 1;
 			txtMaxDist.Text = m_MaxDistance.ToString();
 			
 			fgDefaultProbs.Cols.Count = m_MaxDistance + 1;
@@ -54,15 +54,15 @@ namespace Spatial
 				fgDefaultProbs.Cols[i].TextAlign = C1.Win.C1FlexGrid.TextAlignEnum.RightCenter;
 				fgDefaultProbs.Cols[i].TextAlignFixed = C1.Win.C1FlexGrid.TextAlignEnum.CenterCenter;
 				fgDefaultProbs[0,i] = i.ToString();
-				fgDefaultProbs[1,i] = f[i].ToString("0.00");
+				fgDefaultProbs[1,i] = probs[i].ToString("0.00");
 			}
 			
 			DrawDefaultProbsCurve();
-            if (newRule != null)
+            if (newRules != null)
             {
-                for (int i = 0; i < newRule.Length; i++)
+                for (int i = 0; i < newRules.Length; i++)
                 {
-                    m_RuleList.Add(newRule[i]);
+                    m_RuleList.Add(newRules[i]);
                 }
             }
 			DisplayRuleListInTable();
