@@ -113,7 +113,7 @@ namespace Spatial
         private System.Windows.Forms.MenuItem menuZoom300;
         private System.Windows.Forms.MenuItem menuZoom400;
         private System.Windows.Forms.MenuItem menuZoom500;
-        private System.Windows.Forms.ContextMenu cmenuZelect;
+        private System.Windows.Forms.ContextMenu cmenuSelect;
         private System.Windows.Forms.MenuItem menuContextZoomToSelect;
         private System.Windows.Forms.ToolBarButton tlbSelect;
 
@@ -201,7 +201,7 @@ namespace Spatial
             this.vscrMain = new System.Windows.Forms.VScrollBar();
             this.picZoomRect = new System.Windows.Forms.PictureBox();
             this.picView = new System.Windows.Forms.PictureBox();
-            this.cmenuZelect = new System.Windows.Forms.ContextMenu();
+            this.cmenuSelect = new System.Windows.Forms.ContextMenu();
             this.menuContextZoomToSelect = new System.Windows.Forms.MenuItem();
             this.pnlMain.SuspendLayout();
             this.SuspendLayout();
@@ -388,9 +388,9 @@ namespace Spatial
             this.picView.MouseMove += new System.Windows.Forms.MouseEventHandler(this.picView_MouseMove);
             this.picView.MouseDown += new System.Windows.Forms.MouseEventHandler(this.picView_MouseDown);
             // 
-            // cmenuZelect
+            // cmenuSelect
             // 
-            this.cmenuZelect.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+            this.cmenuSelect.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
                                                                                         this.menuContextZoomToSelect});
             // 
             // menuContextZoomToSelect
@@ -1111,7 +1111,7 @@ namespace Spatial
 				case VIEWMODE_SELECT:
 					if (e.Button == MouseButtons.Right)
 					{
-						if (PointInSelectRect(e.X, e.Y)) cmenuZelect.Show(picView, new System.Drawing.Point(e.X, e.Y));
+						if (PointInSelectRect(e.X, e.Y)) cmenuSelect.Show(picView, new System.Drawing.Point(e.X, e.Y));
 					}
 					else if ((m_SelectCreating) || (m_SelectMoving || m_SelectSizing >= 0))
 					{
