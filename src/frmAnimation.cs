@@ -542,45 +542,11 @@ namespace Spatial
 
 		private bool EditLayer(SpatialEngine.PlotLayer lay)
 		{
-			if(lay.GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypeLandscape)
-			{
-				frmPlotLayerLandscape form = new frmPlotLayerLandscape(m_ProjectRef, (SpatialEngine.PlotLayerLandscape)lay);
-				// Each plot type opens its own dialog. EditLayer returns true only on OK, and
-				// returns false for any type not listed here.
-				bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
-				form.Dispose();
-				return ok;
-			}
-			else if(lay.GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticLocations)
-			{
-				frmPlotLayerPopulationStaticLocations form = new frmPlotLayerPopulationStaticLocations(m_ProjectRef, (SpatialEngine.PlotLayerPopulationStaticLocations)lay);
-				bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
-				form.Dispose();
-				return ok;
-			}
-			else if(lay.GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryLocations)
-			{
-				frmPlotLayerPopulationHistoryLocations form = new frmPlotLayerPopulationHistoryLocations(m_ProjectRef, (SpatialEngine.PlotLayerPopulationHistoryLocations)lay);
-				bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
-				form.Dispose();
-				return ok;
-			}
-			else if(lay.GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticDensity)
-			{
-				frmPlotLayerPopulationStaticDensity form = new frmPlotLayerPopulationStaticDensity(m_ProjectRef, (SpatialEngine.PlotLayerPopulationStaticDensity)lay);
-				bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
-				form.Dispose();
-				return ok;
-			}
-			else if(lay.GetPlotType() == SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryPieGraph)
-			{
-				frmPlotLayerPopulationHistoryPieGraph form = new frmPlotLayerPopulationHistoryPieGraph(m_ProjectRef, (SpatialEngine.PlotLayerPopulationHistoryPieGraph)lay);
-				bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
-				form.Dispose();
-				return ok;
-			}
-			else
-			{ return false;}
+			// Each plot type opens its own dialog. EditLayer returns true only on OK.
+			Form form = frmPlot.GetLayerForm(m_ProjectRef, lay);
+			bool ok = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+			form.Dispose();
+			return ok;
 		}
 
 		#region event handlers

@@ -290,22 +290,23 @@ namespace Spatial
 		}
 
 		/// <summary>
-		/// The dialog that edits the layer: each plot type has its own.
+		/// The dialog that edits the layer: each plot type has its own. The animation window uses
+		/// it too.
 		/// </summary>
-		private Form GetLayerForm(SpatialEngine.PlotLayer lay)
+		internal static Form GetLayerForm(SpatialEngine.SpatialProject prj, SpatialEngine.PlotLayer lay)
 		{
 			switch(lay.GetPlotType())
 			{
 				case SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypeLandscape:
-					return new frmPlotLayerLandscape(m_ProjectRef, (SpatialEngine.PlotLayerLandscape)lay);
+					return new frmPlotLayerLandscape(prj, (SpatialEngine.PlotLayerLandscape)lay);
 				case SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticLocations:
-					return new frmPlotLayerPopulationStaticLocations(m_ProjectRef, (SpatialEngine.PlotLayerPopulationStaticLocations)lay);
+					return new frmPlotLayerPopulationStaticLocations(prj, (SpatialEngine.PlotLayerPopulationStaticLocations)lay);
 				case SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationHistoryLocations:
-					return new frmPlotLayerPopulationHistoryLocations(m_ProjectRef, (SpatialEngine.PlotLayerPopulationHistoryLocations)lay);
+					return new frmPlotLayerPopulationHistoryLocations(prj, (SpatialEngine.PlotLayerPopulationHistoryLocations)lay);
 				case SpatialEngine.PlotTypes.PlotTypesEnum.ePlotTypePopulationStaticDensity:
-					return new frmPlotLayerPopulationStaticDensity(m_ProjectRef, (SpatialEngine.PlotLayerPopulationStaticDensity)lay);
+					return new frmPlotLayerPopulationStaticDensity(prj, (SpatialEngine.PlotLayerPopulationStaticDensity)lay);
 				default:
-					return new frmPlotLayerPopulationHistoryPieGraph(m_ProjectRef, (SpatialEngine.PlotLayerPopulationHistoryPieGraph)lay);
+					return new frmPlotLayerPopulationHistoryPieGraph(prj, (SpatialEngine.PlotLayerPopulationHistoryPieGraph)lay);
 			}
 		}
 
@@ -315,7 +316,7 @@ namespace Spatial
 		/// </summary>
 		private bool EditLayer(SpatialEngine.PlotLayer lay)
 		{
-			Form form = GetLayerForm(lay);
+			Form form = GetLayerForm(m_ProjectRef, lay);
 			bool ok = form.ShowDialog(this) == DialogResult.OK;
 			form.Dispose();
 			return ok;

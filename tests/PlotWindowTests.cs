@@ -53,7 +53,7 @@ namespace Spatial.Tests
 		private static PlotLayer NewLayer(frmPlot frm, PlotTypes.PlotTypesEnum type, out Form dialog)
 		{
 			PlotLayer layer = (PlotLayer)TestUtil.Call(frm, "NewLayer", TestUtil.Field<SpatialProject>(frm, "m_ProjectRef"), type, frm.Font);
-			dialog = (Form)TestUtil.Call(frm, "GetLayerForm", layer);
+			dialog = (Form)TestUtil.Call(frm, "GetLayerForm", TestUtil.Field<SpatialProject>(frm, "m_ProjectRef"), layer);
 			return layer;
 		}
 
