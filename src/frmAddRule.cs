@@ -231,29 +231,31 @@ namespace Spatial
 		}
 
 		/// <summary>
+		/// The rule's own dialog: each rule type has its own. The rule list window uses it too.
+		/// </summary>
+		internal static Form GetRuleForm(SpatialEngine.SpatialProject prj, SpatialEngine.DispersalRule rule, int popIndex)
+		{
+			switch (rule.GetDispersalRuleType())
+			{
+				case SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.Landscape:
+					return new frmDispersalRuleLandscape(prj, (SpatialEngine.DispersalRuleLandscape)rule);
+				case SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.Population:
+					return new frmDispersalRulePopulationAttraction(prj, (SpatialEngine.DispersalRulePopulationAttraction)rule, popIndex);
+				case SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.LandscapeData_Perm:
+					return new frmDispersalRuleLandscapeDataPerm(prj, (SpatialEngine.DispersalRuleLandscapeDataPerm)rule);
+				case SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.LandscapeData_Rate:
+					return new frmDispersalRuleLandscapeDataRate(prj, (SpatialEngine.DispersalRuleLandscapeDataRate)rule);
+				default:
+					return new frmDispersalRuleLandscapeDataAttract(prj, (SpatialEngine.DispersalRuleLandscapeDataAttract)rule);
+			}
+		}
+
+		/// <summary>
 		/// Opens the rule's own dialog on it; true when that dialog ended with OK.
 		/// </summary>
 		private bool EditRule(SpatialEngine.DispersalRule rule)
 		{
-			Form f;
-			switch (rule.GetDispersalRuleType())
-			{
-				case SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.Landscape:
-					f = new frmDispersalRuleLandscape(m_Project, (SpatialEngine.DispersalRuleLandscape)rule);
-					break;
-				case SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.Population:
-					f = new frmDispersalRulePopulationAttraction(m_Project, (SpatialEngine.DispersalRulePopulationAttraction)rule, m_PopIndex);
-					break;
-				case SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.LandscapeData_Perm:
-					f = new frmDispersalRuleLandscapeDataPerm(m_Project, (SpatialEngine.DispersalRuleLandscapeDataPerm)rule);
-					break;
-				case SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.LandscapeData_Rate:
-					f = new frmDispersalRuleLandscapeDataRate(m_Project, (SpatialEngine.DispersalRuleLandscapeDataRate)rule);
-					break;
-				default:
-					f = new frmDispersalRuleLandscapeDataAttract(m_Project, (SpatialEngine.DispersalRuleLandscapeDataAttract)rule);
-					break;
-			}
+			Form f = GetRuleForm(m_Project, rule, m_PopIndex);
 			bool ok = (f.ShowDialog(this) == DialogResult.OK);
 			f.Dispose();
 			return ok;

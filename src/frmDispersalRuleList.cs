@@ -476,43 +476,10 @@ namespace Spatial
 		
 		private bool EditRule(SpatialEngine.DispersalRule r)
 		{
-			if (r.GetDispersalRuleType() == SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.Landscape)
-			{
-				frmDispersalRuleLandscape frm = new frmDispersalRuleLandscape(m_Project, (SpatialEngine.DispersalRuleLandscape) r);
-				bool ok = frm.ShowDialog() == DialogResult.OK;
-				frm.Dispose();
-				return ok;
-			}
-			else if (r.GetDispersalRuleType() == SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.Population)
-			{
-				frmDispersalRulePopulationAttraction frm = new frmDispersalRulePopulationAttraction(m_Project, (SpatialEngine.DispersalRulePopulationAttraction) r, m_PopIndex);
-				bool ok = frm.ShowDialog() == DialogResult.OK;
-				frm.Dispose();
-				return ok;
-			}
-			else if (r.GetDispersalRuleType() == SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.LandscapeData_Attract)
-			{
-				frmDispersalRuleLandscapeDataAttract frm = new frmDispersalRuleLandscapeDataAttract(m_Project, (SpatialEngine.DispersalRuleLandscapeDataAttract) r);
-				bool ok = frm.ShowDialog() == DialogResult.OK;
-				frm.Dispose();
-				return ok;
-			}
-			else if (r.GetDispersalRuleType() == SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.LandscapeData_Perm)
-			{
-				frmDispersalRuleLandscapeDataPerm frm = new frmDispersalRuleLandscapeDataPerm(m_Project, (SpatialEngine.DispersalRuleLandscapeDataPerm) r);
-				bool ok = frm.ShowDialog() == DialogResult.OK;
-				frm.Dispose();
-				return ok;
-			}
-			else if (r.GetDispersalRuleType() == SpatialEngine.DispersalRuleTypes.DispersalRuleTypesEnum.LandscapeData_Rate)
-			{
-				frmDispersalRuleLandscapeDataRate frm = new frmDispersalRuleLandscapeDataRate(m_Project, (SpatialEngine.DispersalRuleLandscapeDataRate) r);
-				bool ok = frm.ShowDialog() == DialogResult.OK;
-				frm.Dispose();
-				return ok;
-			}
-			
-			return false;
+			Form frm = frmAddRule.GetRuleForm(m_Project, r, m_PopIndex);
+			bool ok = frm.ShowDialog() == DialogResult.OK;
+			frm.Dispose();
+			return ok;
 		}
 
 		
