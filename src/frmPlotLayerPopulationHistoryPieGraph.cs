@@ -964,16 +964,16 @@ namespace Spatial {
 				System.Windows.Forms.MessageBox.Show(this, "You must define color criteria before continuing.");
 				return;
 			}
-			int timeStep;
-			if (!Int32.TryParse(txtTimeStepStart.Text, out timeStep) || !Int32.TryParse(txtTimeStepEnd.Text, out timeStep)) {
+			int timeStepStart, timeStepEnd;
+			if (!Int32.TryParse(txtTimeStepStart.Text, out timeStepStart) || !Int32.TryParse(txtTimeStepEnd.Text, out timeStepEnd)) {
 				System.Windows.Forms.MessageBox.Show(this, "You must enter whole numbers for the time steps before continuing.");
 				return;
 			}
 			m_Layer.SetName(txtName.Text.Trim());
 			m_Layer.SetPopulationIndex(m_PopIndex);
 			m_Layer.SetPieRadius(Convert.ToInt32(cboSize.Text));
-			m_Layer.SetTimeStepEnd(Convert.ToInt32(txtTimeStepEnd.Text));
-			m_Layer.SetTimeStepStart(Convert.ToInt32(txtTimeStepStart.Text));
+			m_Layer.SetTimeStepEnd(timeStepEnd);
+			m_Layer.SetTimeStepStart(timeStepStart);
 			// Save region data
 			double[,] regions = new double[this.fgRegions.Rows.Count-1, 7];
 			for (int i = 1; i<this.fgRegions.Rows.Count; i++) {
@@ -1070,8 +1070,8 @@ namespace Spatial {
 				System.Windows.Forms.MessageBox.Show(this, "You must define color criteria before continuing.");
 				return;
 			}
-			int timeStep;
-			if (!Int32.TryParse(txtTimeStepStart.Text, out timeStep) || !Int32.TryParse(txtTimeStepEnd.Text, out timeStep)) {
+			int timeStepStart, timeStepEnd;
+			if (!Int32.TryParse(txtTimeStepStart.Text, out timeStepStart) || !Int32.TryParse(txtTimeStepEnd.Text, out timeStepEnd)) {
 				System.Windows.Forms.MessageBox.Show(this, "You must enter whole numbers for the time steps before continuing.");
 				return;
 			}
@@ -1097,7 +1097,7 @@ namespace Spatial {
 				regionNames[i-1] = fgRegions[i, 0].ToString();
 			}
 
-			SpatialEngine.PlotLayerPopulationHistoryPieGraph testLayer = new SpatialEngine.PlotLayerPopulationHistoryPieGraph(this.txtName.Text.Trim(), m_PopIndex, m_PrjRef, Convert.ToInt32(txtTimeStepStart.Text), Convert.ToInt32(txtTimeStepEnd.Text), Convert.ToInt32(cboSize.Text), regions, regionNames, GetTitlePosition(), m_TitleFont, btnTitleColor.BackColor, GetLabelType(), m_LabelFont, btnLabelColor.BackColor);
+			SpatialEngine.PlotLayerPopulationHistoryPieGraph testLayer = new SpatialEngine.PlotLayerPopulationHistoryPieGraph(this.txtName.Text.Trim(), m_PopIndex, m_PrjRef, timeStepStart, timeStepEnd, Convert.ToInt32(cboSize.Text), regions, regionNames, GetTitlePosition(), m_TitleFont, btnTitleColor.BackColor, GetLabelType(), m_LabelFont, btnLabelColor.BackColor);
 			
 			if (this.vsColor.Rows.Count == 0) {
 				testLayer.SetNotUsingColorCriteria();

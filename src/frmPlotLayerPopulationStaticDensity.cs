@@ -120,8 +120,8 @@ namespace Spatial
 
                 m_Layer.SetName(txtName.Text.Trim());
                 m_Layer.SetGradientMaxColor(btnDefaultColor.BackColor);
-                m_Layer.SetRadius(Convert.ToInt32(txtRadius.Text));
-                m_Layer.SetGradientNumIndividuals(Convert.ToDouble(txtNumIndividuals.Text));
+                m_Layer.SetRadius(radius);
+                m_Layer.SetGradientNumIndividuals(numIndividuals);
                 m_Layer.SetPopulationIndex(m_PopIndex);
                 // The time step read when the dialog opened is written back unchanged, because the
                 // dialog has no control for it.
@@ -182,7 +182,7 @@ namespace Spatial
             }
             else
             {
-                var layer = new PlotLayerPopulationStaticDensity(txtName.Text.Trim(), m_PopIndex, m_PopTimeStep, m_PrjRef, btnMinGradient.BackColor, btnDefaultColor.BackColor, chkMinGradient.Checked, Convert.ToDouble(txtNumIndividuals.Text), Convert.ToInt32(txtRadius.Text), chkHistory.Checked);
+                var layer = new PlotLayerPopulationStaticDensity(txtName.Text.Trim(), m_PopIndex, m_PopTimeStep, m_PrjRef, btnMinGradient.BackColor, btnDefaultColor.BackColor, chkMinGradient.Checked, numIndividuals, radius, chkHistory.Checked);
 
                 // Color criteria list
                 if (vsColor.Rows.Count == 1)
